@@ -1,0 +1,110 @@
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace CyviRen.GalsaVia
+{
+	/// <summary>
+	/// Generate strategy regular expression.
+	/// </summary>
+	public class RegexGenerator
+	{
+		public enum ConditionType
+		{
+			None,
+			WildCard,
+			RegularExpression,
+		}
+
+		private RegexGenerator()
+		{
+		}
+
+		/// <summary>
+		/// IgnoreCase is applied only when ignoreCase is false, so true means a case-sensitive
+		/// search.
+		/// </summary>
+		public static Regex Create(string pattern, ConditionType conditionType, bool ignoreCase, bool wholeWordOnly, bool singleLine)
+		{
+			pattern = NormalizeSearchPattern(pattern, conditionType);
+
+			RegexOptions options = (RegexOptions)0;
+
+			// Singleline lets '.' match newlines. Multiline makes ^ and $ match at each line.
+			if (singleLine)
+			{
+				options |= RegexOptions.Singleline;
+			}
+			else
+			{
+				options |= RegexOptions.Multiline;
+			}
+
+			if (!ignoreCase)
+			{
+				options |= RegexOptions.IgnoreCase;
+			}
+
+			return new Regex(pattern, options);
+		}
+
+		/// <summary>
+		/// Escapes metacharacters so text matches literally. In wildcard mode "a*.txt" becomes
+		/// "a.*\.txt", and '?' stays literal.
+		/// </summary>
+		static string EscapeMetaCharactor(string pattern, bool useWildcard)
+		{
+			// No character grows to more than two, so this capacity is never exceeded.
+			StringBuilder studyForms = new StringBuilder(pattern.Length * 2);
+
+			for (int i = 0; i < pattern.Length; ++i)
+			{
+				switch (pattern[i])
+				{
+					case '*':
+						if (useWildcard)
+						{
+							studyForms.Append(".*");
+							continue;
+						}
+						// Without wildcards a star is escaped like any other metacharacter.
+						goto case '.';
+					case '.':
+					case '?':
+					case '+':
+					case '{':
+					case '}':
+					case '[':
+					case ']':
+					case '(':
+					case ')':
+					case '|':
+					case '^':
+					case '$':
+					case '&':
+					case '\\':
+						studyForms.Append(@"\");
+						break;
+				}
+
+				studyForms.Append(pattern[i]);
+			}
+
+			return studyForms.ToString();
+		}
+
+		static string NormalizeSearchPattern(string pattern, ConditionType conditionType)
+		{
+			switch (conditionType)
+			{
+				case ConditionType.None:
+					return EscapeMetaCharactor(pattern, false);
+				case ConditionType.WildCard:
+					return EscapeMetaCharactor(pattern, true);
+				default:
+					// The pattern is used as typed, so an invalid expression throws when the Regex
+					// is built.
+					return pattern;
+			}
+		}
+	}
+}
