@@ -72,7 +72,7 @@ namespace CyviRen.GalsaVia {
 		private CompileError ParseCompileErrorString(string error) {
 			CompileError compileError = new CompileError(-1, -1, string.Empty);
 
-			int lastIndex = error.LastIndexOf("(");
+			int lastIndex = error.IndexOf("(");
 			if (lastIndex == -1) {
 				return compileError;
 			}

@@ -45,7 +45,7 @@ namespace CyviRen.GalsaVia {
 		private CompileError ParseCompileErrorString(string error) {
 			CompileError compileError = new CompileError(-1, -1, string.Empty);
 
-			int lastIndex = error.LastIndexOf("(");
+			int lastIndex = error.IndexOf("(");
 			if (lastIndex == -1) {
 				return compileError;
 			}
@@ -82,8 +82,9 @@ namespace CyviRen.GalsaVia {
 				}
 
 				TempFileCollection tempFiles = new TempFileCollection();
-				// csc is taken from the running runtime's directory rather than from PATH.
-				String csc = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory() + "csc.exe";
+				// csc is taken from the running runtime's directory rather than from PATH. Mono's
+				// directory has no trailing separator, so the path is joined with Path.Combine.
+				String csc = Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "csc.exe");
 				// Paths are quoted so spaces survive. /warn:0 keeps every line after the header an
 				// error.
 				Executor.ExecWaitWithCapture("\"" + csc + "\" /warn:0 /nologo /utf8output /out:\"" + targetPath + "\" \"" + sourceFilename + "\"", 
