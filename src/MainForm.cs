@@ -1558,6 +1558,8 @@ namespace CyviRen.GalsaVia
 			//
 			this.AllowDrop = true;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 12);
+			// The size restored from window.xml is kept as it is: Mono would scale it again at every start.
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.ClientSize = new System.Drawing.Size(448, 258);
 			this.Controls.Add(this.tabControl);
 			this.Controls.Add(this.toolBar);
@@ -2379,7 +2381,8 @@ namespace CyviRen.GalsaVia
 		private void CloseAllFile()
 		{
             // 編集内容をすべて保存してクローズ
-			foreach (TabPage page in tabControl.TabPages) {
+			// A copy is walked: under Mono the live collection skips pages removed while it is walked.
+			foreach (TabPage page in new ArrayList(tabControl.TabPages)) {
 				CloseFile(page);
 			}
 
@@ -2759,7 +2762,7 @@ namespace CyviRen.GalsaVia
 			}
 
 			TextEditorControl textEditor = null;
-			foreach (TabPage tabPage in tabControl.TabPages) {
+			foreach (TabPage tabPage in tabPages) {
 				textEditor = GetTextEditorControlFromTabPage(tabPage);
                 string message = textEditor.FileName;
 				if (message == null) {
@@ -3439,9 +3442,9 @@ namespace CyviRen.GalsaVia
 				// Alt swaps the tab with its neighbour and follows it, Ctrl only moves selection.
 				// Moving off either end does nothing.
 				if (e.Alt) {
-					TabPage tempTabPage = tabControl.TabPages[nextTabPageIndex];
-					tabControl.TabPages[nextTabPageIndex] = currTabPage;
-					tabControl.TabPages[currTabPageIndex] = tempTabPage;
+					// Mono's TabPages indexer setter drops a page, so the tab is moved by Remove and Insert.
+					tabControl.TabPages.Remove(currTabPage);
+					tabControl.TabPages.Insert(nextTabPageIndex, currTabPage);
 					tabControl.SelectedIndex = nextTabPageIndex;
 				}
 				else if (e.Control) {
