@@ -7,23 +7,23 @@ using Xunit;
 
 namespace GalsaVia.Tests {
 	/// <summary>The rules the jobs rest on, tested where they live.</summary>
-	public class RuleTests {
+	public class RuleTests : AppTest {
 		[Fact]
 		public void RegexGenerator_PlainWildcardAndRegexModes_AndTheCaseFlag() {
 			// Plain text: metacharacters are literal.
 			Regex plain = RegexGenerator.Create("a.b*", RegexGenerator.ConditionType.None, true, false, false);
-			Assert.True(plain.IsMatch("xa.b*y"));
-			Assert.False(plain.IsMatch("axbbb"));
+			Assert.Matches(plain, "xa.b*y");
+			Assert.DoesNotMatch(plain, "axbbb");
 			// Wildcard: '*' is any run, everything else literal.
 			Regex wild = RegexGenerator.Create("a*.txt", RegexGenerator.ConditionType.WildCard, true, false, false);
-			Assert.True(wild.IsMatch("abc.txt"));
-			Assert.False(wild.IsMatch("abcxtxt"));
+			Assert.Matches(wild, "abc.txt");
+			Assert.DoesNotMatch(wild, "abcxtxt");
 			// Regular expression: used as typed.
 			Regex regex = RegexGenerator.Create("^b\\d+$", RegexGenerator.ConditionType.RegularExpression, true, false, false);
-			Assert.True(regex.IsMatch("a\nb12\nc"));
+			Assert.Matches(regex, "a\nb12\nc");
 			// The flag means case-sensitive when true.
-			Assert.False(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, true, false, false).IsMatch("abc"));
-			Assert.True(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, false, false, false).IsMatch("abc"));
+			Assert.DoesNotMatch(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, true, false, false), "abc");
+			Assert.Matches(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, false, false, false), "abc");
 			Assert.Throws<ArgumentException>(() => RegexGenerator.Create("(", RegexGenerator.ConditionType.RegularExpression, true, false, false));
 		}
 
@@ -123,6 +123,37 @@ namespace GalsaVia.Tests {
 			Assert.Equal(5, service.CompileErrors[0].Line);
 			Assert.Equal(-1, service.CompileErrors[0].Column);
 			Assert.Equal("error: no matching function for call to 'f(int)'", service.CompileErrors[0].Message);
+		}
+
+		[Fact]
+		public void CompilerService_IsChosenByExtension_IgnoringCase() {
+			Assert.IsType<CSharpCompilerService>(ICompilerService.GetCompilerService(".CS"));
+			Assert.IsType<CPPCompilerService>(ICompilerService.GetCompilerService(".c"));
+			Assert.IsType<CPPCompilerService>(ICompilerService.GetCompilerService(".cpp"));
+			Assert.Null(ICompilerService.GetCompilerService(".txt"));
+		}
+
+		[Fact]
+		public void GzipNames_StripOnlyATrailingGz_AndSvgzCountsAsGzip() {
+			Assert.Equal(".cs", App.Call(typeof(MainForm), "GetExtWithoutGZipExt", "a.cs.gz"));
+			Assert.Equal(".txt", App.Call(typeof(MainForm), "GetExtWithoutGZipExt", "a.txt"));
+			Assert.Equal("/x/a.cs", App.Call(typeof(MainForm), "GetFilenameWithoutGZipExt", "/x/a.cs.gz"));
+			Assert.True((bool)App.Call(typeof(MainForm), "IsGZipFile", "a.svgz"));
+			Assert.False((bool)App.Call(typeof(MainForm), "IsGZipFile", "a.gzip"));
+		}
+
+		[Fact]
+		public void SetDirtyTabPage_AddsAndRemovesOneStar_AndTheWindowTitleFollows() {
+			MainForm form = App.Start();
+			System.Windows.Forms.TabPage tab = App.Tabs(form).SelectedTab;
+			App.Call(form, "SetDirtyTabPage", tab, true);
+			App.Call(form, "SetDirtyTabPage", tab, true);
+			Assert.Equal("無題*", tab.Text);
+			Assert.Equal("無題* - GalsaVia", form.Text);
+			App.Call(form, "SetDirtyTabPage", tab, false);
+			App.Call(form, "SetDirtyTabPage", tab, false);
+			Assert.Equal("無題", tab.Text);
+			App.Quit(form);
 		}
 
 		static bool Parse(ICompilerService service, params string[] lines) {

@@ -158,7 +158,7 @@ namespace GalsaVia.Tests {
 
 			App.Answer(DialogResult.Cancel, dialog => ((OptionForm)dialog).clearRecentFilesButton.PerformClick());
 			App.Click(form, "menuItemToolOption_Click");
-			Assert.Equal(0, App.Field<RecentFileManager>(form, "recentFileManager").Count);
+			Assert.Empty(App.Field<RecentFileManager>(form, "recentFileManager"));
 			Assert.False(File.Exists(App.ConfigDir + "recentfile.xml"));
 			App.Quit(form);
 
