@@ -11,12 +11,6 @@ namespace ICSharpCode.SharpDevelop.DefaultEditor
 		// The level of each of the lines 0..last, or -1 for a line to leave as it is (inside a comment).
 		protected abstract int[] GetLevels(IDocument document, int last);
 
-		protected static string GetLineText(IDocument document, int line)
-		{
-			LineSegment segment = document.GetLineSegment(line);
-			return document.GetText(segment.Offset, segment.Length);
-		}
-
 		// A line of unknown level takes the indentation of the line above, as by default.
 		public override int IndentLine(TextArea textArea, int line)
 		{

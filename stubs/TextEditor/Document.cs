@@ -59,12 +59,10 @@ namespace ICSharpCode.TextEditor.Document
 	{
 		int offset;
 		int length;
-		int delimiterLength;
 
-		internal LineSegment(int offset, int length, int delimiterLength) {
+		internal LineSegment(int offset, int length) {
 			this.offset = offset;
 			this.length = length;
-			this.delimiterLength = delimiterLength;
 		}
 
 		public int Offset {
@@ -74,10 +72,6 @@ namespace ICSharpCode.TextEditor.Document
 		public int Length {
 			get { return length; }
 		}
-
-		internal int DelimiterLength {
-			get { return delimiterLength; }
-		}
 	}
 
 	public enum TextAreaUpdateType
@@ -86,25 +80,15 @@ namespace ICSharpCode.TextEditor.Document
 		SingleLine
 	}
 
+	/// <summary>
+	/// A part of the views to redraw; the stand-in redraws them whole on CommitUpdate.
+	/// </summary>
 	public class TextAreaUpdate
 	{
-		TextAreaUpdateType type;
-		int line;
-
 		public TextAreaUpdate(TextAreaUpdateType type, int line) {
-			this.type = type;
-			this.line = line;
 		}
 
-		public TextAreaUpdate(TextAreaUpdateType type) : this(type, -1) {
-		}
-
-		public TextAreaUpdateType TextAreaUpdateType {
-			get { return type; }
-		}
-
-		public int Line {
-			get { return line; }
+		public TextAreaUpdate(TextAreaUpdateType type) {
 		}
 	}
 
@@ -148,7 +132,6 @@ namespace ICSharpCode.TextEditor.Document
 		List<List<Change>> redoStack = new List<List<Change>>();
 		List<Change> openGroup;
 		int groupLevel;
-		List<TextAreaUpdate> pendingUpdates = new List<TextAreaUpdate>();
 		IFormattingStrategy formattingStrategy = new DefaultFormattingStrategy();
 		IHighlightingStrategy highlightingStrategy = HighlightingManager.Manager.FindHighlighter("Default");
 		BookmarkManager bookmarkManager = new BookmarkManager();
@@ -250,12 +233,11 @@ namespace ICSharpCode.TextEditor.Document
 			get { return bookmarkManager; }
 		}
 
+		// The views are redrawn whole on CommitUpdate, so a request needs no record.
 		public void RequestUpdate(TextAreaUpdate update) {
-			pendingUpdates.Add(update);
 		}
 
 		public void CommitUpdate() {
-			pendingUpdates.Clear();
 			if (UpdateCommitted != null) {
 				UpdateCommitted(this, EventArgs.Empty);
 			}
@@ -351,14 +333,14 @@ namespace ICSharpCode.TextEditor.Document
 				char c = text[i];
 				if (c == '\r' || c == '\n') {
 					int delimiter = (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n') ? 2 : 1;
-					lines.Add(new LineSegment(start, i - start, delimiter));
+					lines.Add(new LineSegment(start, i - start));
 					i += delimiter;
 					start = i;
 				} else {
 					i++;
 				}
 			}
-			lines.Add(new LineSegment(start, text.Length - start, 0));
+			lines.Add(new LineSegment(start, text.Length - start));
 		}
 	}
 

@@ -3,6 +3,7 @@
 // from DefaultFormattingStrategy.
 using System;
 using ICSharpCode.TextEditor;
+using ICSharpCode.TextEditor.Actions;
 
 namespace ICSharpCode.TextEditor.Document
 {
@@ -38,8 +39,7 @@ namespace ICSharpCode.TextEditor.Document
 		public virtual int IndentLine(TextArea textArea, int line) {
 			IDocument document = textArea.Document;
 			for (int above = line - 1; above >= 0; above--) {
-				LineSegment segment = document.GetLineSegment(above);
-				if (document.GetText(segment.Offset, segment.Length).Trim().Length > 0) {
+				if (GetLineText(document, above).Trim().Length > 0) {
 					return SetIndentation(textArea, line, GetIndentation(textArea, above));
 				}
 			}
@@ -69,16 +69,19 @@ namespace ICSharpCode.TextEditor.Document
 		}
 
 		/// <summary>
+		/// The text of the line, without its break.
+		/// </summary>
+		protected static string GetLineText(IDocument document, int line) {
+			LineSegment segment = document.GetLineSegment(line);
+			return document.GetText(segment.Offset, segment.Length);
+		}
+
+		/// <summary>
 		/// The leading tabs and spaces of the line.
 		/// </summary>
 		protected string GetIndentation(TextArea textArea, int line) {
-			LineSegment segment = textArea.Document.GetLineSegment(line);
-			string text = textArea.Document.GetText(segment.Offset, segment.Length);
-			int length = 0;
-			while (length < text.Length && (text[length] == ' ' || text[length] == '\t')) {
-				length++;
-			}
-			return text.Substring(0, length);
+			string text = GetLineText(textArea.Document, line);
+			return text.Substring(0, EditActionHelper.LeadingWhitespaceLength(text));
 		}
 
 		/// <summary>

@@ -159,6 +159,10 @@ namespace ICSharpCode.TextEditor
 		}
 
 		void DocumentChangedHandler(object sender, DocumentEventArgs e) {
+			if (takingBoxEdit) {
+				TakeBoxCaret();
+				return;
+			}
 			int oldCaret = caret.Offset;
 			int newCaret;
 			bool whole = e.Offset == 0 && e.Text.Length == document.TextLength;
@@ -170,10 +174,6 @@ namespace ICSharpCode.TextEditor
 				newCaret = e.Offset;
 			} else {
 				newCaret = oldCaret;
-			}
-			if (takingBoxEdit) {
-				TakeBoxCaret();
-				return;
 			}
 			string text = document.TextContent;
 			int end = e.Offset + e.Text.Length;
