@@ -140,6 +140,22 @@ namespace GalsaVia.Tests {
 			return (T)field.GetValue(target);
 		}
 
+		/// <summary>The submenu item with that caption, or null.</summary>
+		public static MenuItem FindItem(MenuItem menu, string text) {
+			foreach (MenuItem item in menu.MenuItems) {
+				if (item.Text == text) {
+					return item;
+				}
+			}
+			return null;
+		}
+
+		public static object[] ToArray(System.Collections.ICollection collection) {
+			object[] items = new object[collection.Count];
+			collection.CopyTo(items, 0);
+			return items;
+		}
+
 		public static TextEditorControl Editor(MainForm form) {
 			return (TextEditorControl)Call(form, "GetCurrentTextEditorControl");
 		}

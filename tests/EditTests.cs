@@ -68,12 +68,7 @@ namespace GalsaVia.Tests {
 		public void Job11_Mode_SetsTheHighlightingAndTheFormatting_AndChecksTheCurrentOne() {
 			MainForm form = StartWith("m.txt", "x\n");
 			MenuItem mode = App.Field<MenuItem>(form, "menuItemEditMode");
-			MenuItem java = null;
-			foreach (MenuItem item in mode.MenuItems) {
-				if (item.Text == "Java") {
-					java = item;
-				}
-			}
+			MenuItem java = App.FindItem(mode, "Java");
 			App.Call(form, "menuItemEditMode_Click", java, EventArgs.Empty);
 			Assert.Equal("Java", App.Editor(form).Document.HighlightingStrategy.Name);
 			Assert.IsType<JavaBinding.FormattingStrategy.JavaFormattingStrategy>(App.Editor(form).Document.FormattingStrategy);

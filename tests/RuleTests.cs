@@ -34,20 +34,20 @@ namespace GalsaVia.Tests {
 			manager.Add("b");
 			manager.Add("c");
 			manager.Add("b");
-			Assert.Equal(new object[] { "a", "c", "b" }, ToArray(manager));
+			Assert.Equal(new object[] { "a", "c", "b" }, App.ToArray(manager));
 			manager.Add("d");
-			Assert.Equal(new object[] { "c", "b", "d" }, ToArray(manager));
+			Assert.Equal(new object[] { "c", "b", "d" }, App.ToArray(manager));
 			manager.Max = 2;
-			Assert.Equal(new object[] { "b", "d" }, ToArray(manager));
+			Assert.Equal(new object[] { "b", "d" }, App.ToArray(manager));
 
 			string file = Path.Combine(App.TempDir(), "sub" + Path.DirectorySeparatorChar + "recent.xml");
 			manager.Save(file);
 			RecentFileManager loaded = new RecentFileManager(1);
 			loaded.Add("kept only without a file");
 			loaded.Load(file);
-			Assert.Equal(new object[] { "d" }, ToArray(loaded));
+			Assert.Equal(new object[] { "d" }, App.ToArray(loaded));
 			loaded.Load(file + ".missing");
-			Assert.Equal(new object[] { "d" }, ToArray(loaded));
+			Assert.Equal(new object[] { "d" }, App.ToArray(loaded));
 		}
 
 		[Fact]
@@ -160,12 +160,6 @@ namespace GalsaVia.Tests {
 			string file = Path.GetTempFileName();
 			File.WriteAllLines(file, lines);
 			return (bool)App.Call(service, "ParseOutput", file);
-		}
-
-		static object[] ToArray(RecentFileManager manager) {
-			object[] items = new object[manager.Count];
-			manager.CopyTo(items, 0);
-			return items;
 		}
 	}
 }

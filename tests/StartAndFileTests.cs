@@ -168,10 +168,10 @@ namespace GalsaVia.Tests {
 			form = App.Start();
 			MenuItem recent = App.Field<MenuItem>(form, "menuItemFileRecentFiles");
 			App.Answer(DialogResult.OK);
-			App.Call(form, "recentFileMenuItem_Click", FindItem(recent, b), EventArgs.Empty);
+			App.Call(form, "recentFileMenuItem_Click", App.FindItem(recent, b), EventArgs.Empty);
 			Assert.False(App.Field<RecentFileManager>(form, "recentFileManager").Contains(b));
-			Assert.Null(FindItem(recent, b));
-			App.Call(form, "recentFileMenuItem_Click", FindItem(recent, a), EventArgs.Empty);
+			Assert.Null(App.FindItem(recent, b));
+			App.Call(form, "recentFileMenuItem_Click", App.FindItem(recent, a), EventArgs.Empty);
 			Assert.Equal(a, App.Editor(form).FileName);
 			App.Quit(form);
 		}
@@ -192,27 +192,16 @@ namespace GalsaVia.Tests {
 			Assert.Contains(group, LoadRecent(App.ConfigDir + "recentfilegroup.xml"));
 
 			form = App.Start();
-			App.Call(form, "recentFileGroupMenuItem_Click", FindItem(App.Field<MenuItem>(form, "menuItemFileGroupRecentFiles"), group), EventArgs.Empty);
+			App.Call(form, "recentFileGroupMenuItem_Click", App.FindItem(App.Field<MenuItem>(form, "menuItemFileGroupRecentFiles"), group), EventArgs.Empty);
 			Assert.Equal(2, App.Tabs(form).TabCount);
 			Assert.Equal(b, App.Editor(form).FileName);
 			App.Quit(form);
 		}
 
-		static MenuItem FindItem(MenuItem menu, string text) {
-			foreach (MenuItem item in menu.MenuItems) {
-				if (item.Text == text) {
-					return item;
-				}
-			}
-			return null;
-		}
-
 		static object[] LoadRecent(string file) {
 			RecentFileManager manager = new RecentFileManager(20);
 			manager.Load(file);
-			object[] items = new object[manager.Count];
-			manager.CopyTo(items, 0);
-			return items;
+			return App.ToArray(manager);
 		}
 	}
 }

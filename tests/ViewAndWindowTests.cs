@@ -143,12 +143,7 @@ namespace GalsaVia.Tests {
 			App.Quit(form);
 			form = App.Start();
 			App.Click(form, "menuItemHelp_Popup");
-			MenuItem window = null;
-			foreach (MenuItem item in App.Field<MenuItem>(form, "menuItemHelpSettingFileDirectEdit").MenuItems) {
-				if (item.Text == "window.xml") {
-					window = item;
-				}
-			}
+			MenuItem window = App.FindItem(App.Field<MenuItem>(form, "menuItemHelpSettingFileDirectEdit"), "window.xml");
 			App.Answer(DialogResult.OK);
 			App.Call(form, "menuItemHelpSettingFileDirectEdit_Click", window, EventArgs.Empty);
 			Assert.Equal(App.ConfigDir + "window.xml", App.Editor(form).FileName);
