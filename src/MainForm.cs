@@ -1519,7 +1519,7 @@ namespace CyviRen.GalsaVia
 			this.tabControl.TabIndex = 2;
 			this.tabControl.TabStop = false;
 			this.tabControl.DragEnter += new System.Windows.Forms.DragEventHandler(this.OnDragEnter);
-			this.tabControl.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tabControl_KeyUp);
+			this.tabControl.KeyDown += new System.Windows.Forms.KeyEventHandler(this.tabControl_KeyDown);
 			this.tabControl.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnDragDrop);
 			this.tabControl.MouseDown += new System.Windows.Forms.MouseEventHandler(this.tabControl_MouseDown);
 			this.tabControl.SelectedIndexChanged += new System.EventHandler(this.tabControl_SelectedIndexChanged);
@@ -2093,6 +2093,11 @@ namespace CyviRen.GalsaVia
 			}
 
 			if (remove) {
+				// A neighbour is selected first: Mono's TabControl leaves the next page hidden when
+				// the selected one is removed.
+				if (tabPage == GetCurrentTabPage() && tabControl.TabCount > 1) {
+					tabControl.SelectedIndex = (tabControl.SelectedIndex + 1 < tabControl.TabCount) ? tabControl.SelectedIndex + 1 : tabControl.SelectedIndex - 1;
+				}
 				// The editor is disposed before its tab is removed, so no caller may touch it
 				// afterwards.
 				textEditor.Dispose();
@@ -2114,6 +2119,17 @@ namespace CyviRen.GalsaVia
 			foreach (TabPage page in tabControl.TabPages) {
 				SaveFile(page);
 			}
+		}
+
+		/// <summary>
+		/// The .NET Framework raises the Edit menu's Popup before it acts on one of its shortcuts,
+		/// and Mono does not, so 元に戻す's state is brought up to date before Ctrl+U here.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
+			if (keyData == (Keys)menuItemEditUndo.Shortcut) {
+				menuItemEdit_Popup(menuItemEdit, EventArgs.Empty);
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
 		private void menuItemEdit_Popup(object sender, System.EventArgs e) {
@@ -2549,6 +2565,10 @@ namespace CyviRen.GalsaVia
 					break;
 				default:
 					break;
+			}
+			// Mono's ToolBar takes the focus on a click; the text gets it back.
+			if (IsExistActiveTabPage()) {
+				GetCurrentTextEditorControl().ActiveTextAreaControl.TextArea.Focus();
 			}
 		}
 
@@ -3415,7 +3435,7 @@ namespace CyviRen.GalsaVia
 			}
 		}
 
-		private void tabControl_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void tabControl_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			TabPage currTabPage = GetCurrentTabPage();
 			int currTabPageIndex = tabControl.SelectedIndex;
@@ -3426,6 +3446,8 @@ namespace CyviRen.GalsaVia
 			}
 
 			if ((e.KeyCode == Keys.Left) || (e.KeyCode == Keys.Right)) {
+				// Handled keeps the TabControl from stepping the selection itself as well.
+				e.Handled = e.Alt || e.Control;
 				if (e.KeyCode == Keys.Right) {
 					nextTabPageIndex = currTabPageIndex + 1;
 					if (nextTabPageIndex >= tabControl.TabPages.Count) {
