@@ -43,7 +43,7 @@ namespace CyviRen.GalsaVia {
 			return false;
 		}
 		private CompileError ParseCompileErrorString(string error) {
-			CompileError compileError = new CompileError(-1, -1, string.Empty);
+			CompileError compileError = new CompileError(-1, -1, error);
 
 			int lastIndex = error.IndexOf("(");
 			if (lastIndex == -1) {

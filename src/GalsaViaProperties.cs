@@ -255,7 +255,7 @@ namespace CyviRen.GalsaVia
 							switch (reader.GetAttribute("type"))
 							{
 								case "Enum":
-									// Only these four enum properties are restored. Other enum
+									// Only these enum properties are restored. Other enum
 									// elements are skipped.
 									if (reader.LocalName == "IndentStyle")
 									{
@@ -272,6 +272,10 @@ namespace CyviRen.GalsaVia
 									else if (reader.LocalName == "BracketMatchingStyle")
 									{
 										param[0] = Enum.Parse(typeof(ICSharpCode.TextEditor.Document.BracketMatchingStyle), reader.ReadString());
+									}
+									else if (reader.LocalName == "NewLineType")
+									{
+										param[0] = Enum.Parse(typeof(NewLineType), reader.ReadString());
 									}
 									break;
 								case "int":

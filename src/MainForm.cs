@@ -262,9 +262,9 @@ namespace CyviRen.GalsaVia
 				LoadWindowState();
 			} catch (XmlException) {}
 
-			// The bounds are recorded after restoring, so SaveWindowState can fall back to them
-			// when the window is not in the normal state.
-			initBounds = Bounds;
+			// The location and client size are recorded after restoring, so SaveWindowState can
+			// fall back to them when the window is not in the normal state.
+			initBounds = new Rectangle(Location, ClientSize);
 		}
 
 		/// <summary>
@@ -296,8 +296,7 @@ namespace CyviRen.GalsaVia
 		}
 
 		/// <summary>
-		/// If the file list is corrupt the method returns before the group manager is created, so
-		/// recentFileGroupManager stays null and later uses of it throw.
+		/// A corrupt list is reported and the program goes on with an empty one.
 		/// </summary>
 		private void InitFileRecentFilesMenu() {
 			// 最近使ったファイルマネージャの初期化
@@ -307,8 +306,7 @@ namespace CyviRen.GalsaVia
 			} catch (XmlException) {
 				MessageBox.Show(RecentFileListFilename + "が壊れていましたが処理を継続します",
 								AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				// Returning here also skips building both recent menus.
-				return;
+				recentFileManager.Clear();
 			}
 			// 最近使ったファイルグループマネージャの初期化
 			recentFileGroupManager = new RecentFileManager(properties.RecentFileCount);
@@ -317,7 +315,7 @@ namespace CyviRen.GalsaVia
 			} catch (XmlException) {
 				MessageBox.Show(RecentFileGroupListFilename + "が壊れていましたが処理を継続します",
 								AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				return;
+				recentFileGroupManager.Clear();
 			}
 			// UI描画
 			BuildFileGroupRecentFilesMenu();
@@ -348,7 +346,7 @@ namespace CyviRen.GalsaVia
 
 			// Options apply to the editor selected at that moment, so "-l" and "-c" must come
 			// after the file name. A value that does not parse is reported, and its argument is
-			// not skipped.
+			// skipped all the same.
 			for (int i=0; i<args.Length; i++) {
 				if (args[i].StartsWith("-")) {
 					if (args[i].Length < 2) {
@@ -384,11 +382,12 @@ namespace CyviRen.GalsaVia
 					catch (Exception ex) {
 						MessageBox.Show("不正な引数 :" + args[i] + "\r\n" + ex.Message,
 										AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						i++;
 					}
 				}
 				else {
 					// ファイルを指定された
-					OpenFile(args[i]);
+					OpenFile(Path.GetFullPath(args[i]));
 					isExistCmdLineArgs=true;
 				}
 			}
@@ -1608,8 +1607,7 @@ namespace CyviRen.GalsaVia
 				properties.Save(ConfigFilename);
 			}
 			catch (Exception ex) {
-				// This message says reading failed, although this is the write path.
-				MessageBox.Show("読み込みに失敗しました。\"" + ConfigFilename + "\" に対する書き込み権限があるか確認してください", ex.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("保存に失敗しました。\"" + ConfigFilename + "\" に対する書き込み権限があるか確認してください", ex.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -1907,10 +1905,10 @@ namespace CyviRen.GalsaVia
 			}
 			catch (Exception ex) {
 				MessageBox.Show(ex.Message, AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				// A file that failed to load leaves the tab untitled and stays out of the recent-file list.
+				filename = null;
 			}
 
-			// This runs even when loading failed, so the tab still takes the file's name and the
-			// name still enters the recent-file list.
 			UpdateFilename(tabPage, filename);
 
 			// Setting Text or loading a file raises DocumentChanged, which marks the tab dirty, so
@@ -2005,12 +2003,10 @@ namespace CyviRen.GalsaVia
 
 			try {
 				if (IsGZipFile(filename)) {
-					if (properties.CreateBackupCopy && textEditor.FileName != null) {
+					if (properties.CreateBackupCopy && File.Exists(filename)) {
 						try {
-							// The backup copies the file on disk before it is overwritten. With
-							// the gzip path it is taken only when the editor already has a file
-							// name.
-							File.Copy(textEditor.FileName, textEditor.FileName + ".bak", true);
+							// The backup copies the file on disk before it is overwritten.
+							File.Copy(filename, filename + ".bak", true);
 						}
 						catch (Exception ex) {
 							MessageBox.Show(ex.Message, AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -2053,9 +2049,7 @@ namespace CyviRen.GalsaVia
 				SaveFile(tabPage, textEditor.FileName);
 			}
 			else {
-				// The dialog is seeded from the current editor, not from tabPage; with "save all"
-				// this can be another tab's name, or null for untitled files.
-				SaveFileDialog.FileName = GetCurrentTextEditorControl().FileName;
+				SaveFileDialog.FileName = textEditor.FileName;
 				if (SaveFileDialog.ShowDialog() == DialogResult.OK) {
 					SaveFile(tabPage, SaveFileDialog.FileName);
 				}
@@ -2701,14 +2695,14 @@ namespace CyviRen.GalsaVia
 
 		private void menuItemViewZoomIn_Click(object sender, System.EventArgs e) {
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
-			// Each step scales the current size; 10pt becomes 12pt in, 8pt out, so in then out
-			// gives 9.6pt, not the original.
+			// Each step scales the current size; 縮小 divides by the same factor, so in then out
+			// gives the original.
 			textEditor.Font = new Font(textEditor.Font.Name, textEditor.Font.SizeInPoints * 1.2f);
 		}
 
 		private void menuItemViewZoomOut_Click(object sender, System.EventArgs e) {
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
-			textEditor.Font = new Font(textEditor.Font.Name, textEditor.Font.SizeInPoints * .8f);
+			textEditor.Font = new Font(textEditor.Font.Name, textEditor.Font.SizeInPoints / 1.2f);
 		}
 
 		/// <summary>
@@ -2978,23 +2972,16 @@ namespace CyviRen.GalsaVia
 
 		/// <summary>
 		/// Replace only replaces when the match begins exactly at the caret and that spot is
-		/// selected, i.e. the match found by the last search. Otherwise it just selects the next
-		/// match, so the first press finds and the second replaces.
+		/// selected, i.e. the match found by the last search, and then selects the next match.
+		/// Otherwise it just selects the next match, so the first press finds and the second
+		/// replaces.
 		/// </summary>
 		private void Replace(Regex regex, string replaceString, bool upper) {
-			Replace(regex, replaceString, upper, false);
-		}
-		private void Replace(Regex regex, string replaceString, bool upper, bool next) {
 			lastRegex = regex;
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
 			int currentLine = textEditor.ActiveTextAreaControl.Caret.Line;
 			int currentColumn = textEditor.ActiveTextAreaControl.Caret.Column;
 			int offset = textEditor.Document.PositionToOffset(new Point(currentColumn, currentLine));
-			if (next) {
-				// After a replacement the recursive call moves one character on so the search goes
-				// to the next occurrence instead of matching the inserted text at the same place.
-				offset++;
-			}
 
 			Match match = null;
 			MatchCollection matchs = regex.Matches(textEditor.Text);
@@ -3030,17 +3017,15 @@ namespace CyviRen.GalsaVia
 				Point matchPoint = textEditor.Document.OffsetToPosition(match.Index);
 				if (matchPoint.Y == currentLine && matchPoint.X == currentColumn
 						&& textEditor.ActiveTextAreaControl.TextArea.SelectionManager.IsSelected(offset)) {
-					// The replaced length is match.Length, and the new selection spans
-					// replaceString.Length, so the selection covers the inserted text.
 					textEditor.Document.Replace(offset, match.Length, replaceString);
 
 					SetDirtyTabPage(GetCurrentTabPage());
 
-					SetSelection(textEditor, matchPoint,
-						textEditor.Document.OffsetToPosition(match.Index + replaceString.Length));
-					// The recursion runs once, with next true, to select the following match for
-					// the next press.
-					Replace(regex, replaceString, upper, true);
+					// The next match is searched from past the inserted text, or from before it
+					// upward, so the inserted text is not matched again.
+					Point nextPoint = textEditor.Document.OffsetToPosition(upper ? offset : offset + replaceString.Length);
+					SetSelection(textEditor, nextPoint, nextPoint);
+					FindNext(regex, upper);
 				}
 				else {
 					SetSelection(textEditor, matchPoint,
@@ -3261,12 +3246,12 @@ namespace CyviRen.GalsaVia
 		}
 
 		/// <summary>
-		/// lineNum is 1-based and goes through SelectLine's clamping. If opening fails, the line is
-		/// selected in whatever tab is active.
+		/// lineNum is 1-based and goes through SelectLine's clamping. The line is selected only
+		/// when the file was opened.
 		/// </summary>
 		private void grepSearchForm_FileSelected(object sender, string fileName, int lineNum) {
 			OpenFile(fileName);
-			if (IsExistActiveTabPage()) {
+			if (IsExistActiveTabPage() && GetCurrentTextEditorControl().FileName == fileName) {
 				TextEditorControl textEditor = GetCurrentTextEditorControl();
 				SelectLine(textEditor, lineNum);
 				textEditor.Focus();
@@ -3417,10 +3402,12 @@ namespace CyviRen.GalsaVia
 		}
 
 		private void menuItemFileGroupSaveAs_Click(object sender, System.EventArgs e) {
-			// Untitled tabs add null entries to the group list.
+			// Untitled tabs have no file to list, so they are skipped.
 			ArrayList list = new ArrayList();
 			foreach (TabPage tabPage in tabControl.TabPages) {
-				list.Add(GetTextEditorControlFromTabPage(tabPage).FileName);
+				if (GetTextEditorControlFromTabPage(tabPage).FileName != null) {
+					list.Add(GetTextEditorControlFromTabPage(tabPage).FileName);
+				}
 			}
 
 			SaveFileDialog dlg = new SaveFileDialog();
@@ -3508,15 +3495,14 @@ namespace CyviRen.GalsaVia
 
 		private void ShowCompileErrors(TabPage tabPage, CompileError[] compileErrors)
 		{
-			// An existing error window keeps the tab it was first created for; only its error list
-			// is replaced.
+			// An existing error window is reused; it takes the tab and the error list of this compile.
 			if (compileErrorForm == null) {
 				compileErrorForm = new CompileErrorForm();
 				compileErrorForm.Owner = this;
 				compileErrorForm.Closed += new EventHandler(compileErrorForm_Closed);
 				compileErrorForm.ErrorSelected += new CompileErrorForm.ErrorSelectEventHandler(compileErrorForm_ErrorSelected);
-				compileErrorForm.TabPage = tabPage;
 			}
+			compileErrorForm.TabPage = tabPage;
 			compileErrorForm.CompileErrors = compileErrors;
 			compileErrorForm.Show();
 		}
@@ -3550,7 +3536,7 @@ namespace CyviRen.GalsaVia
 				}
                 string message;
 				if (!compilerService.Execute(out message)) {
-					MessageBox.Show("", "実行に失敗しました", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(message, "実行に失敗しました", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 				MessageBox.Show(message, AssemblyUtility.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);

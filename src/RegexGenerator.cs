@@ -49,7 +49,7 @@ namespace CyviRen.GalsaVia
 
 		/// <summary>
 		/// Escapes metacharacters so text matches literally. In wildcard mode "a*.txt" becomes
-		/// "a.*\.txt", and '?' stays literal.
+		/// "a.*\.txt", and '?' stands for one character.
 		/// </summary>
 		static string EscapeMetaCharactor(string pattern, bool useWildcard)
 		{
@@ -68,8 +68,14 @@ namespace CyviRen.GalsaVia
 						}
 						// Without wildcards a star is escaped like any other metacharacter.
 						goto case '.';
-					case '.':
 					case '?':
+						if (useWildcard)
+						{
+							studyForms.Append(".");
+							continue;
+						}
+						goto case '.';
+					case '.':
 					case '+':
 					case '{':
 					case '}':
