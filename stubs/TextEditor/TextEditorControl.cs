@@ -51,6 +51,7 @@ namespace ICSharpCode.TextEditor
 		PrintDocument printDocument;
 		// The next line to print.
 		int printLine;
+		static readonly StringFormat noClip = new StringFormat(StringFormatFlags.NoClip);
 
 		public TextEditorControl() {
 			activeTextAreaControl = new TextAreaControl(new TextArea(this, document, null));
@@ -245,9 +246,11 @@ namespace ICSharpCode.TextEditor
 
 		// Draws the document's lines in the control's font inside the margins (tabs expanded to
 		// TabIndent stops, a long line wrapping within them), and asks for another page while
-		// lines are left.
+		// lines are left. Mono's printer Graphics places text in points whatever its PageUnit, and
+		// has an empty clip: hence the scale from hundredths of an inch, and NoClip.
 		void PrintPage(object sender, PrintPageEventArgs e) {
 			Graphics graphics = e.Graphics;
+			float scale = printDocument.PrintController.IsPreview ? 1 : 0.72f;
 			Font font = Font;
 			RectangleF area = e.MarginBounds;
 			float lineHeight = font.GetHeight(graphics);
@@ -260,7 +263,7 @@ namespace ICSharpCode.TextEditor
 				if (y + height > area.Bottom && y > area.Top) {
 					break;
 				}
-				graphics.DrawString(line, font, Brushes.Black, new RectangleF(area.Left, y, area.Width, Math.Min(height, area.Bottom - y)));
+				graphics.DrawString(line, font, Brushes.Black, new RectangleF(area.Left * scale, y * scale, area.Width * scale, Math.Min(height, area.Bottom - y) * scale), noClip);
 				y += height;
 				printLine++;
 			}
