@@ -116,8 +116,12 @@ namespace ICSharpCode.TextEditor
 			get { return document.CanRedo; }
 		}
 
+		// Set to the standard controller on each use: Mono leaves the preview's or print dialog's on it.
 		public PrintDocument PrintDocument {
-			get { return printDocument; }
+			get {
+				printDocument.PrintController = new StandardPrintController();
+				return printDocument;
+			}
 		}
 
 		/// <summary>
