@@ -2568,18 +2568,9 @@ namespace CyviRen.GalsaVia
 
 		private void menuItemFilePageSetting_Click(object sender, System.EventArgs e) {
 			PageSetupDialog dlg = new PageSetupDialog();
-			PrintDocument doc = GetCurrentTextEditorControl().PrintDocument;
-			dlg.Document = doc;
-
-			if (dlg.ShowDialog() == DialogResult.OK) {
-				// The page setup dialog returns margins in hundredths of an inch while showing
-				// metric values. Multiplying by 2.54 converts, e.g. 100 becomes 254, and each OK
-				// applies it again on the already-converted values.
-				doc.DefaultPageSettings.Margins.Left = (int)(doc.DefaultPageSettings.Margins.Left * 2.54);
-				doc.DefaultPageSettings.Margins.Right = (int)(doc.DefaultPageSettings.Margins.Right * 2.54);
-				doc.DefaultPageSettings.Margins.Top = (int)(doc.DefaultPageSettings.Margins.Top * 2.54);
-				doc.DefaultPageSettings.Margins.Bottom = (int)(doc.DefaultPageSettings.Margins.Bottom * 2.54);
-			}
+			dlg.Document = GetCurrentTextEditorControl().PrintDocument;
+			dlg.EnableMetric = true;
+			dlg.ShowDialog();
 		}
 
 		private void menuItemFilePreview_Click(object sender, System.EventArgs e) {
