@@ -101,7 +101,7 @@ namespace GalsaVia.Tests {
 
 		/// <summary>
 		/// A key pressed in a control: command keys and menu shortcuts first, as WinForms routes them, then
-		/// KeyDown and, for a character, KeyPress.
+		/// KeyDown, for a character KeyPress, and KeyUp.
 		/// </summary>
 		public static void Key(Control control, Keys keyData, char typed = '\0') {
 			Message message = new Message();
@@ -115,6 +115,7 @@ namespace GalsaVia.Tests {
 			if (typed != '\0' && !e.SuppressKeyPress) {
 				Call(control, "OnKeyPress", new KeyPressEventArgs(typed));
 			}
+			Call(control, "OnKeyUp", new KeyEventArgs(keyData));
 		}
 
 		/// <summary>Every text a form shows: its controls' texts and its own string fields (a message box's text).</summary>

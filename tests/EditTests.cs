@@ -31,6 +31,9 @@ namespace GalsaVia.Tests {
 			App.Click(form, "menuItemEdit_Popup");
 			Assert.False(App.Field<MenuItem>(form, "menuItemEditUndo").Enabled);
 			Assert.False(App.Field<MenuItem>(form, "menuItemEditCut").Enabled);
+			editor.Document.Insert(0, "xyz");
+			App.Key(editor.ActiveTextAreaControl.TextArea, Keys.U | Keys.Control);
+			Assert.Equal("alpha beta\ngamma\n", editor.Text);
 
 			Select(editor, 0, 0, 0, 6);
 			App.Click(form, "menuItemEdit_Popup");
@@ -212,6 +215,14 @@ namespace GalsaVia.Tests {
 			Assert.Equal("r.txt*", App.Tabs(form).SelectedTab.Text);
 			replace.replaceAllButton.PerformClick();
 			Assert.Equal("cow dog cow\ncow\n", editor.Text);
+
+			editor.Text = "x foo";
+			replace.findStringTextBox.Text = "foo";
+			replace.replaceStringTextBox.Text = "foobar";
+			replace.uppperRadioButton.Checked = true;
+			replace.replaceButton.PerformClick();
+			replace.replaceButton.PerformClick();
+			Assert.Equal("x foobar", editor.Text);
 			App.Answer(DialogResult.No);
 			App.Quit(form);
 		}

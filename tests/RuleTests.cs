@@ -14,8 +14,8 @@ namespace GalsaVia.Tests {
 			Regex plain = RegexGenerator.Create("a.b*", RegexGenerator.ConditionType.None, true, false, false);
 			Assert.Matches(plain, "xa.b*y");
 			Assert.DoesNotMatch(plain, "axbbb");
-			// Wildcard: '*' is any run, everything else literal.
-			Regex wild = RegexGenerator.Create("a*.txt", RegexGenerator.ConditionType.WildCard, true, false, false);
+			// Wildcard: '*' is any run, '?' one character, everything else literal.
+			Regex wild = RegexGenerator.Create("a*.t?t", RegexGenerator.ConditionType.WildCard, true, false, false);
 			Assert.Matches(wild, "abc.txt");
 			Assert.DoesNotMatch(wild, "abcxtxt");
 			// Regular expression: used as typed.
@@ -71,6 +71,7 @@ namespace GalsaVia.Tests {
 			saved.Font = new System.Drawing.Font(saved.Font.Name, 13);
 			saved.IndentStyle = ICSharpCode.TextEditor.Document.IndentStyle.Auto;
 			saved.BracketMatchingStyle = ICSharpCode.TextEditor.Document.BracketMatchingStyle.Before;
+			saved.NewLineType = NewLineType.CRLF;
 			saved.Save(file);
 
 			GalsaViaProperties loaded = new GalsaViaProperties();
@@ -84,6 +85,7 @@ namespace GalsaVia.Tests {
 			Assert.Equal(13f, loaded.Font.SizeInPoints);
 			Assert.Equal(ICSharpCode.TextEditor.Document.IndentStyle.Auto, loaded.IndentStyle);
 			Assert.Equal(ICSharpCode.TextEditor.Document.BracketMatchingStyle.Before, loaded.BracketMatchingStyle);
+			Assert.Equal("\r\n", loaded.LineTerminator);
 
 			File.WriteAllText(file, "<GalsaViaOption><TabIndent type=\"int\">x</TabIndent>");
 			Assert.Throws<FormatException>(() => new GalsaViaProperties().Load(file));
@@ -111,6 +113,7 @@ namespace GalsaVia.Tests {
 			Assert.Equal(14, service.CompileErrors[0].Column);
 			Assert.Equal("error CS1501: No overload for method `M(int)' takes `2' arguments", service.CompileErrors[0].Message);
 			Assert.Equal(-1, service.CompileErrors[1].Line);
+			Assert.Equal("garbage", service.CompileErrors[1].Message);
 		}
 
 		[Fact]
@@ -118,8 +121,8 @@ namespace GalsaVia.Tests {
 			CPPCompilerService service = new CPPCompilerService();
 			Assert.True(Parse(service, "h1", "h2", "h3", "h4"));
 			Assert.False(Parse(service, "h1", "h2", "h3"));
-			Assert.False(Parse(service, "h1", "h2", "h3", "h4", "/tmp/a.tmp(5) : error: no matching function for call to 'f(int)'"));
-			Assert.Single(service.CompileErrors);
+			Assert.False(Parse(service, "h1", "h2", "h3", "h4", "/tmp/a.tmp(5) : error: no matching function for call to 'f(int)'", "garbage"));
+			Assert.Equal("garbage", service.CompileErrors[1].Message);
 			Assert.Equal(5, service.CompileErrors[0].Line);
 			Assert.Equal(-1, service.CompileErrors[0].Column);
 			Assert.Equal("error: no matching function for call to 'f(int)'", service.CompileErrors[0].Message);

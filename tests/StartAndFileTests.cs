@@ -14,7 +14,9 @@ namespace GalsaVia.Tests {
 		[Fact]
 		public void Job01_Start_OpensTheFileMovesTheCaretShowsATip_AndRestoresTheWindow() {
 			string file = App.WriteFile(App.TempDir(), "some.cs", "first\nsecond\nthird\n");
-			MainForm form = App.Start(file, "-l", "3", "-c", "2");
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(file));
+			MainForm form = App.Start("some.cs", "-l", "3", "-c", "2");
+			Assert.Equal(file, App.Editor(form).FileName);
 			Assert.Equal("some.cs", App.Tabs(form).SelectedTab.Text);
 			Assert.Equal(2, App.Editor(form).ActiveTextAreaControl.Caret.Line);
 			Assert.Equal(1, App.Editor(form).ActiveTextAreaControl.Caret.Column);
@@ -35,6 +37,17 @@ namespace GalsaVia.Tests {
 			Assert.Equal(1, App.Tabs(again).TabCount);
 			Assert.Equal("無題", App.Tabs(again).SelectedTab.Text);
 			App.Click(again, "menuItemViewStatusBar_Click");
+			App.Quit(again);
+
+			string shown = "";
+			App.Answer(DialogResult.OK, box => {
+				shown += App.Texts(box);
+				App.Answer(DialogResult.OK, next => shown += App.Texts(next));
+			});
+			again = App.Start(file, "-l", "x", "-c", "2");
+			Assert.Contains("不正な引数 :-l", shown);
+			Assert.DoesNotContain("ファイルが見つかりません", shown);
+			Assert.Equal(1, App.Editor(again).ActiveTextAreaControl.Caret.Column);
 			App.Quit(again);
 		}
 
@@ -73,6 +86,13 @@ namespace GalsaVia.Tests {
 			Assert.Equal(0, App.Tabs(form).SelectedIndex);
 			Assert.Equal("C#", App.Editor(form).Document.HighlightingStrategy.Name);
 			Assert.IsType<CSharpBinding.FormattingStrategy.CSharpFormattingStrategy>(App.Editor(form).Document.FormattingStrategy);
+
+			string bad = App.WriteFile(dir, "bad.gz", "not gzip");
+			App.Answer(DialogResult.OK);
+			App.Call(form, "OpenFile", bad);
+			Assert.Equal("無題", App.Tabs(form).SelectedTab.Text);
+			Assert.Null(App.Editor(form).FileName);
+			Assert.False(App.Field<RecentFileManager>(form, "recentFileManager").Contains(bad));
 			App.Quit(form);
 		}
 
@@ -95,8 +115,9 @@ namespace GalsaVia.Tests {
 			Assert.Equal(Encoding.GetEncoding(932).GetBytes("日本語 old\n"), File.ReadAllBytes(file));
 			Assert.Equal("old\n", File.ReadAllText(file + ".bak"));
 
-			string gz = Path.Combine(dir, "s.txt.gz");
+			string gz = App.WriteFile(dir, "s.txt.gz", "before");
 			App.Call(form, "SaveFile", App.Tabs(form).SelectedTab, gz);
+			Assert.Equal("before", File.ReadAllText(gz + ".bak"));
 			Assert.Equal("s.txt.gz", App.Tabs(form).SelectedTab.Text);
 			using (StreamReader reader = new StreamReader(new GZipInputStream(File.OpenRead(gz)), Encoding.GetEncoding(932))) {
 				Assert.Equal("日本語 old\n", reader.ReadToEnd());
@@ -105,10 +126,17 @@ namespace GalsaVia.Tests {
 			App.Editor(form).Document.Insert(0, "x");
 			App.Tabs(form).SelectedIndex = 1;
 			App.Editor(form).Document.Insert(0, "y");
+			App.Click(form, "menuItemFileNew_Click");
+			App.Editor(form).Document.Insert(0, "z");
+			App.Tabs(form).SelectedIndex = 1;
+			string offered = null;
+			App.Answer(DialogResult.Cancel, dialog => offered = App.Field<SaveFileDialog>(form, "saveFileDialog").FileName);
 			App.Click(form, "menuItemFileAllSave_Click");
+			Assert.Equal("", offered);
 			Assert.Equal("yother\n", File.ReadAllText(other, Encoding.GetEncoding(932)));
 			Assert.Equal("t.txt", App.Tabs(form).TabPages[1].Text);
 			Assert.Equal("s.txt.gz", App.Tabs(form).TabPages[0].Text);
+			App.Answer(DialogResult.No);
 			App.Quit(form);
 		}
 
@@ -117,12 +145,17 @@ namespace GalsaVia.Tests {
 			string dir = App.TempDir();
 			string file = App.WriteFile(dir, "c.txt", "keep\n");
 			string other = App.WriteFile(dir, "d.txt", "other\n");
-			MainForm form = App.Start(file, other);
+			MainForm form = App.Start(App.WriteFile(dir, "b.txt", ""), file, other);
 			App.Click(form, "menuItemFileNew_Click");
 			App.Editor(form).Document.Insert(0, "draft");
 			App.Answer(DialogResult.No);
 			App.Click(form, "menuItemFileClose_Click");
+			Assert.Equal(3, App.Tabs(form).TabCount);
+			App.Tabs(form).SelectedIndex = 0;
+			App.Click(form, "menuItemFileClose_Click");
 			Assert.Equal(2, App.Tabs(form).TabCount);
+			Assert.Equal("c.txt - GalsaVia", form.Text);
+			Assert.True(App.Tabs(form).SelectedTab.Visible);
 
 			App.Tabs(form).SelectedIndex = 0;
 			App.Editor(form).Document.Insert(0, "changed ");
@@ -173,6 +206,13 @@ namespace GalsaVia.Tests {
 			Assert.Null(App.FindItem(recent, b));
 			App.Call(form, "recentFileMenuItem_Click", App.FindItem(recent, a), EventArgs.Empty);
 			Assert.Equal(a, App.Editor(form).FileName);
+			App.Quit(form);
+
+			File.WriteAllText(App.ConfigDir + "recentfile.xml", "<broken");
+			App.Answer(DialogResult.OK);
+			form = App.Start();
+			App.Click(form, "menuItemFile_Popup");
+			Assert.False(App.Field<MenuItem>(form, "menuItemFileRecentFiles").Visible);
 			App.Quit(form);
 		}
 

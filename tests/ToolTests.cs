@@ -116,6 +116,11 @@ namespace GalsaVia.Tests {
 			Assert.Equal(line1, errors.CompileErrors[0].Line);
 			Assert.Equal(name.EndsWith(".cs") ? column1 : -1, errors.CompileErrors[0].Column);
 
+			App.Call(form, "OpenFile", App.WriteFile(App.TempDir(), name, bad));
+			App.Answer(DialogResult.OK);
+			App.Click(form, "menuItemToolCompileAndRun_Click");
+			Assert.Same(App.Tabs(form).SelectedTab, errors.TabPage);
+
 			App.Editor(form).Text = good;
 			string output = null;
 			App.Answer(DialogResult.OK, dialog => App.Answer(DialogResult.OK, box => output = App.Texts(box)));

@@ -17,7 +17,8 @@ namespace GalsaVia.Tests {
 			Assert.Equal(size * 1.2f, editor.Font.SizeInPoints, 1);
 			Assert.Equal(editor.Font, editor.ActiveTextAreaControl.TextArea.Font);
 			App.Click(form, "menuItemViewZoomOut_Click");
-			Assert.Equal(size * 1.2f * .8f, editor.Font.SizeInPoints, 1);
+			Assert.Equal(size, editor.Font.SizeInPoints, 2);
+			App.Click(form, "menuItemViewZoomIn_Click");
 			App.Click(form, "menuItemViewZoomDefault_Click");
 			Assert.Equal(size, editor.Font.SizeInPoints, 1);
 			App.Quit(form);
@@ -97,13 +98,13 @@ namespace GalsaVia.Tests {
 			}
 			Assert.Equal(2, views);
 
-			App.Call(form, "tabControl_KeyUp", tabs, new KeyEventArgs(Keys.Left | Keys.Control));
+			App.Key(tabs, Keys.Left | Keys.Control);
 			Assert.Equal("b.txt", tabs.SelectedTab.Text);
-			App.Call(form, "tabControl_KeyUp", tabs, new KeyEventArgs(Keys.Left | Keys.Alt));
+			App.Key(tabs, Keys.Left | Keys.Alt);
 			Assert.Equal(0, tabs.SelectedIndex);
 			Assert.Equal("b.txt", tabs.TabPages[0].Text);
 			Assert.Equal("a.txt", tabs.TabPages[1].Text);
-			App.Call(form, "tabControl_KeyUp", tabs, new KeyEventArgs(Keys.Right | Keys.Control));
+			App.Key(tabs, Keys.Right | Keys.Control);
 			Assert.Equal("a.txt", tabs.SelectedTab.Text);
 
 			App.Click(form, "tabControlContextMenu_Popup");
