@@ -511,7 +511,7 @@ namespace CyviRen.GalsaVia {
 				Abort();
 
 			// 検索スレッド作成
-			searchThread = new Thread(new ThreadStart(Start));
+			searchThread = new Thread(Start());
 			// Lowest priority keeps a long directory walk from starving the editor's UI thread.
 			searchThread.Priority = ThreadPriority.Lowest;
 			searchThread.Start();
@@ -526,7 +526,7 @@ namespace CyviRen.GalsaVia {
 		private void SearchFile(string fileName, Regex regex, Encoding encoding, bool enableFirstMatchOnly) {
 			try {
 				using(StreamReader reader = new StreamReader(fileName, encoding)) {
-					this.Text = fileName + "を検索中...";
+					BeginInvoke((MethodInvoker)delegate { this.Text = fileName + "を検索中..."; });
 
 					int n = 0;
 					string line;
@@ -540,12 +540,13 @@ namespace CyviRen.GalsaVia {
 							// Column order here is file name, full path, line, text;
 							// resultListView_DoubleClick reads SubItems[1] and SubItems[2], so
 							// both places must change together.
-							resultListView.Items.Add(new ListViewItem(new string[]{
+							ListViewItem item = new ListViewItem(new string[]{
 																					  Path.GetFileName(fileName),	// ファイル名
 																					  fileName,						// フルパス
 																					  n.ToString(),					// 行数
 																					  line							// 文字列
-																				  }));
+																				  });
+							BeginInvoke((MethodInvoker)delegate { resultListView.Items.Add(item); });
 							// With first-match-only, each file gives at most one row.
 							if (enableFirstMatchOnly)
 								break;
@@ -595,92 +596,96 @@ namespace CyviRen.GalsaVia {
 		}
 
 		/// <summary>
-		/// 検索開始
+		/// 検索開始: コントロールの値を取得し、検索スレッドで実行する処理を返す
 		/// </summary>
-		private void Start() {
+		private ThreadStart Start() {
 			string oldText = this.Text;
 
+			// The flag is reset here because an earlier Abort leaves it true.
+			abortFlag = false;
+			abortButton.Enabled = true;
+			startButton.Enabled = false;
+
+			// 各コントロールから値を取得
+			string keyword = searchPatternComboBox.Text;
+			string fileMask = fileMaskComboBox.Text;
+			string directoryName = directoryComboBox.Text;
+			bool enableFirstMatchOnly = enableFirstMatchOnlyCheckBox.Checked;
+			bool includeSubdirectories = includeSubdirectoriesCheckBox.Checked;
+			
+			// 一つ前の検索からの検索条件が取得できるようにする
+			int i;
+			// Removing any existing copy before inserting at 0 keeps each list free of
+			// duplicates and ordered most recent first. For example, with the list [b, a] and
+			// a search for "a", the list becomes [a, b].
+			if ((i=searchPatternComboBox.Items.IndexOf(keyword)) != -1)
+				searchPatternComboBox.Items.RemoveAt(i);
+			searchPatternComboBox.Items.Insert(0, keyword);
+			searchPatternComboBox.SelectedIndex = 0;
+
+			if ((i=directoryComboBox.Items.IndexOf(directoryName)) != -1)
+				directoryComboBox.Items.RemoveAt(i);
+			directoryComboBox.Items.Insert(0, directoryName);
+			directoryComboBox.SelectedIndex = 0;
+			
+			// An empty filter is not recorded in the history; it only becomes "*" for this
+			// search.
+			if (fileMask.Length > 0) {
+				if ((i=fileMaskComboBox.Items.IndexOf(fileMask)) != -1)
+					fileMaskComboBox.Items.RemoveAt(i);
+				fileMaskComboBox.Items.Insert(0, fileMask);
+				fileMaskComboBox.SelectedIndex = 0;
+			}
+
+			// ファイルフィルタが指定されていなければ全ファイルを検索対象に
+			if (fileMask.Length == 0)
+				fileMask = "*";
+
+			// 正規表現の文字列を求める
+			RegexGenerator.ConditionType ct;
+			if (!useSpecialSearchStrategyCheckBox.Checked)
+				ct = RegexGenerator.ConditionType.None;
+			else
+				ct = (specialSearchStrategyComboBox.SelectedIndex == 0) ? RegexGenerator.ConditionType.WildCard :
+					RegexGenerator.ConditionType.RegularExpression;
+
+			// 検索文字列を正規表現に ( DOT_MATCH_ALL = falseで指定 )
+			Regex regex = RegexGenerator.Create(keyword, ct, ignoreCaseCheckBox.Checked, false, true);
+
+			// 検索結果の表示をクリア
+			resultListView.Items.Clear();
+
+			// テキストエンコーディングの取得
+			Encoding encoding;
 			try {
-				// The flag is reset here because an earlier Abort leaves it true.
-				abortFlag = false;
-				abortButton.Enabled = true;
-				startButton.Enabled = false;
+				encoding = Encoding.GetEncoding(CharacterEncodings.GetCodePageByIndex(textEncodingComboBox.SelectedIndex));
+			} 
+			catch(Exception) {		// BadCharacterとNotSupportedの例外を捕捉
+				// Any failure in resolving the code page falls back to the system default ANSI
+				// encoding instead of aborting the search.
+				encoding = Encoding.Default;
+			}
 
-				// 各コントロールから値を取得
-				string keyword = searchPatternComboBox.Text;
-				string fileMask = fileMaskComboBox.Text;
-				string directoryName = directoryComboBox.Text;
-				bool enableFirstMatchOnly = enableFirstMatchOnlyCheckBox.Checked;
-				
-				// 一つ前の検索からの検索条件が取得できるようにする
-				int i;
-				// Removing any existing copy before inserting at 0 keeps each list free of
-				// duplicates and ordered most recent first. For example, with the list [b, a] and
-				// a search for "a", the list becomes [a, b].
-				if ((i=searchPatternComboBox.Items.IndexOf(keyword)) != -1)
-					searchPatternComboBox.Items.RemoveAt(i);
-				searchPatternComboBox.Items.Insert(0, keyword);
-				searchPatternComboBox.SelectedIndex = 0;
-
-				if ((i=directoryComboBox.Items.IndexOf(directoryName)) != -1)
-					directoryComboBox.Items.RemoveAt(i);
-				directoryComboBox.Items.Insert(0, directoryName);
-				directoryComboBox.SelectedIndex = 0;
-				
-				// An empty filter is not recorded in the history; it only becomes "*" for this
-				// search.
-				if (fileMask.Length > 0) {
-					if ((i=fileMaskComboBox.Items.IndexOf(fileMask)) != -1)
-						fileMaskComboBox.Items.RemoveAt(i);
-					fileMaskComboBox.Items.Insert(0, fileMask);
-					fileMaskComboBox.SelectedIndex = 0;
-				}
-
-				// ファイルフィルタが指定されていなければ全ファイルを検索対象に
-				if (fileMask.Length == 0)
-					fileMask = "*";
-
-				// 正規表現の文字列を求める
-				RegexGenerator.ConditionType ct;
-				if (!useSpecialSearchStrategyCheckBox.Checked)
-					ct = RegexGenerator.ConditionType.None;
-				else
-					ct = (specialSearchStrategyComboBox.SelectedIndex == 0) ? RegexGenerator.ConditionType.WildCard :
-						RegexGenerator.ConditionType.RegularExpression;
-
-				// 検索文字列を正規表現に ( DOT_MATCH_ALL = falseで指定 )
-				Regex regex = RegexGenerator.Create(keyword, ct, ignoreCaseCheckBox.Checked, false, true);
-
-				// 検索結果の表示をクリア
-				resultListView.Items.Clear();
-
-				// テキストエンコーディングの取得
-				Encoding encoding;
+			// 検索開始 (コントロールの変更はダイアログのスレッドで)
+			return delegate {
 				try {
-					encoding = Encoding.GetEncoding(CharacterEncodings.GetCodePageByIndex(textEncodingComboBox.SelectedIndex));
-				} 
-				catch(Exception) {		// BadCharacterとNotSupportedの例外を捕捉
-					// Any failure in resolving the code page falls back to the system default ANSI
-					// encoding instead of aborting the search.
-					encoding = Encoding.Default;
+					SearchDirectories(directoryName, fileMask, regex, includeSubdirectories, encoding,
+						enableFirstMatchOnly);
 				}
-
-				// 検索開始
-				SearchDirectories(directoryName, fileMask, regex, includeSubdirectoriesCheckBox.Checked, encoding,
-					enableFirstMatchOnly);
-
-			}
-			catch (ThreadAbortException) {
-				MessageBox.Show("検索を強制的に中断しました", AssemblyUtility.ApplicationName,
-								MessageBoxButtons.OK, MessageBoxIcon.Information);
-			}
-			finally {
-				// Runs on normal completion and on a forced abort, so the buttons and title are
-				// always restored.
-				abortButton.Enabled = false;
-				startButton.Enabled = true;
-				this.Text = oldText;
-			}
+				catch (ThreadAbortException) {
+					MessageBox.Show("検索を強制的に中断しました", AssemblyUtility.ApplicationName,
+									MessageBoxButtons.OK, MessageBoxIcon.Information);
+				}
+				finally {
+					// Runs on normal completion and on a forced abort, so the buttons and title are
+					// always restored, after the rows this search posted.
+					BeginInvoke((MethodInvoker)delegate {
+						abortButton.Enabled = false;
+						startButton.Enabled = true;
+						this.Text = oldText;
+					});
+				}
+			};
 		}
 
 		/// <summary>
@@ -737,8 +742,8 @@ namespace CyviRen.GalsaVia {
 		/// クローズ処理
 		/// </summary>
 		private void GrepSearchForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-			// Aborting first means the search thread no longer touches the combo boxes while their
-			// items are being saved.
+			// Aborting first means the search thread has ended, and posts nothing more to the
+			// dialog, before the history is saved and the dialog closes.
 			Abort();
 			SaveHistory();
 		}

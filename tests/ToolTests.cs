@@ -27,22 +27,30 @@ namespace GalsaVia.Tests {
 			App.Field<ComboBox>(grep, "fileMaskComboBox").Text = "*.txt";
 			App.Field<CheckBox>(grep, "includeSubdirectoriesCheckBox").Checked = false;
 			ListView results = App.Field<ListView>(grep, "resultListView");
-			App.Call(grep, "Start");
+			Button start = App.Field<Button>(grep, "startButton");
+			// 検索 as clicked: the rows come from the search thread through the dialog, which enables 検索 again last.
+			Action search = () => {
+				start.PerformClick();
+				while (!start.Enabled) {
+					Application.DoEvents();
+				}
+			};
+			search();
 			Assert.Equal(2, results.Items.Count);
 
 			App.Field<CheckBox>(grep, "includeSubdirectoriesCheckBox").Checked = true;
 			App.Field<CheckBox>(grep, "ignoreCaseCheckBox").Checked = true;
-			App.Call(grep, "Start");
+			search();
 			Assert.Equal(3, results.Items.Count);
 			App.Field<CheckBox>(grep, "enableFirstMatchOnlyCheckBox").Checked = true;
-			App.Call(grep, "Start");
+			search();
 			Assert.Equal(2, results.Items.Count);
 			App.Field<CheckBox>(grep, "enableFirstMatchOnlyCheckBox").Checked = false;
 			App.Field<CheckBox>(grep, "ignoreCaseCheckBox").Checked = false;
 			App.Field<CheckBox>(grep, "useSpecialSearchStrategyCheckBox").Checked = true;
 			App.Field<ComboBox>(grep, "specialSearchStrategyComboBox").SelectedIndex = 1;
 			App.Field<ComboBox>(grep, "searchPatternComboBox").Text = "^hel+o";
-			App.Call(grep, "Start");
+			search();
 			Assert.Equal(3, results.Items.Count);
 
 			foreach (ListViewItem item in results.Items) {
