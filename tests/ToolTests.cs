@@ -17,7 +17,7 @@ namespace GalsaVia.Tests {
 			string dir = App.TempDir();
 			string a = App.WriteFile(dir, "a.txt", "Hello\nworld\nhello again\n");
 			Directory.CreateDirectory(Path.Combine(dir, "sub"));
-			App.WriteFile(dir, "sub" + Path.DirectorySeparatorChar + "b.txt", "say hello\nhello\n");
+			string b = App.WriteFile(dir, "sub" + Path.DirectorySeparatorChar + "b.txt", "say hello\nhello\n");
 			App.WriteFile(dir, "c.log", "hello\n");
 			MainForm form = App.Start();
 			App.Click(form, "menuItemToolGrepSearch_Click");
@@ -60,6 +60,14 @@ namespace GalsaVia.Tests {
 			Assert.Equal(a, App.Editor(form).FileName);
 			Assert.Equal(2, App.Editor(form).ActiveTextAreaControl.Caret.Line);
 			Assert.True(App.Editor(form).ActiveTextAreaControl.TextArea.SelectionManager.HasSomethingSelected);
+
+			File.Delete(b);
+			foreach (ListViewItem item in results.Items) {
+				item.Selected = item.SubItems[1].Text == b;
+			}
+			App.Answer(DialogResult.OK);
+			App.Call(grep, "resultListView_DoubleClick", results, EventArgs.Empty);
+			Assert.Equal(2, App.Editor(form).ActiveTextAreaControl.Caret.Line);
 
 			grep.Close();
 			Assert.Contains("<Keyword>^hel+o</Keyword>", File.ReadAllText(App.ConfigDir + "grephistory.xml"));
