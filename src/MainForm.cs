@@ -260,7 +260,8 @@ namespace CyviRen.GalsaVia
 		private void RestoreWindowBounds() {
 			try {
 				LoadWindowState();
-			} catch (XmlException) {}
+			} catch (XmlException) {
+			} catch (FormatException) {}
 
 			// The location and client size are recorded after restoring, so SaveWindowState can
 			// fall back to them when the window is not in the normal state.
@@ -2083,6 +2084,10 @@ namespace CyviRen.GalsaVia
 				if (MessageBox.Show("'" + message + "' への変更を保存しますか？", "保存しますか？",
 					MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes) {
 					SaveFile(tabPage);
+					// A cancelled or failed save keeps the tab and its text.
+					if (IsDirtyTabPage(tabPage)) {
+						return;
+					}
 				}
 			}
 
@@ -2798,6 +2803,10 @@ namespace CyviRen.GalsaVia
 							// SaveFile works on the selected tab, which is why the dirty tab was
 							// selected just before the prompt.
 							SaveFile();
+							// A cancelled or failed save cancels the close, as Cancel does.
+							if (IsDirtyTabPage(tabPage)) {
+								goto case DialogResult.Cancel;
+							}
 							break;
 					}
 				}
@@ -2913,6 +2922,10 @@ namespace CyviRen.GalsaVia
 			lastRegex = regex;
 
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
+			// With every tab closed there is nothing to search.
+			if (textEditor == null) {
+				return;
+			}
 			int startOffset = textEditor.Document.PositionToOffset(new Point(textEditor.ActiveTextAreaControl.Caret.Column, textEditor.ActiveTextAreaControl.Caret.Line));
 
 			Match match = null;
@@ -2970,6 +2983,9 @@ namespace CyviRen.GalsaVia
 		private void Replace(Regex regex, string replaceString, bool upper) {
 			lastRegex = regex;
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
+			if (textEditor == null) {
+				return;
+			}
 			int currentLine = textEditor.ActiveTextAreaControl.Caret.Line;
 			int currentColumn = textEditor.ActiveTextAreaControl.Caret.Column;
 			int offset = textEditor.Document.PositionToOffset(new Point(currentColumn, currentLine));
@@ -3031,6 +3047,9 @@ namespace CyviRen.GalsaVia
 		/// </summary>
 		private void ReplaceAll(Regex regex, string replaceText) {
 			TextEditorControl textEditor = GetCurrentTextEditorControl();
+			if (textEditor == null) {
+				return;
+			}
 			textEditor.ActiveTextAreaControl.TextArea.BeginUpdate();
 			textEditor.ActiveTextAreaControl.TextArea.SelectionManager.SelectionCollection.Clear();
 			textEditor.Text = regex.Replace(textEditor.Text, replaceText);

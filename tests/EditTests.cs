@@ -195,6 +195,9 @@ namespace GalsaVia.Tests {
 			App.Call(form, "textArea_KeyDown", textArea, new KeyEventArgs(Keys.F3 | Keys.Shift));
 			Assert.Equal(new Point(4, 0), Selection(editor).StartPosition);
 			Assert.True(find.uppperRadioButton.Checked);
+
+			App.Click(form, "menuItemWindowCloseAllDocument_Click");
+			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
 			App.Quit(form);
 		}
 
@@ -224,6 +227,9 @@ namespace GalsaVia.Tests {
 			replace.replaceButton.PerformClick();
 			Assert.Equal("x foobar", editor.Text);
 			App.Answer(DialogResult.No);
+			App.Click(form, "menuItemWindowCloseAllDocument_Click");
+			replace.replaceButton.PerformClick();
+			replace.replaceAllButton.PerformClick();
 			App.Quit(form);
 		}
 

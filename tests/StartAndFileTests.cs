@@ -49,6 +49,14 @@ namespace GalsaVia.Tests {
 			Assert.DoesNotContain("ファイルが見つかりません", shown);
 			Assert.Equal(1, App.Editor(again).ActiveTextAreaControl.Caret.Column);
 			App.Quit(again);
+
+			// A value that does not parse leaves the window where it is.
+			File.WriteAllText(App.ConfigDir + "window.xml", "<GalsaViaWindowState><X>abc</X></GalsaViaWindowState>");
+			try {
+				App.Quit(App.Start());
+			} finally {
+				File.Delete(App.ConfigDir + "window.xml");
+			}
 		}
 
 		[Fact]
@@ -148,6 +156,9 @@ namespace GalsaVia.Tests {
 			MainForm form = App.Start(App.WriteFile(dir, "b.txt", ""), file, other);
 			App.Click(form, "menuItemFileNew_Click");
 			App.Editor(form).Document.Insert(0, "draft");
+			App.Answer(DialogResult.Yes, box => App.Answer(DialogResult.Cancel));
+			App.Click(form, "menuItemFileClose_Click");
+			Assert.Equal("無題*", App.Tabs(form).SelectedTab.Text);
 			App.Answer(DialogResult.No);
 			App.Click(form, "menuItemFileClose_Click");
 			Assert.Equal(3, App.Tabs(form).TabCount);
@@ -168,10 +179,18 @@ namespace GalsaVia.Tests {
 			Assert.Equal("c.txt*", App.Tabs(form).TabPages[0].Text);
 			Assert.Equal("d.txt*", App.Tabs(form).TabPages[1].Text);
 
-			App.Answer(DialogResult.Yes, box => App.Answer(DialogResult.Yes));
-			App.Quit(form);
+			App.Click(form, "menuItemFileNew_Click");
+			App.Editor(form).Document.Insert(0, "draft");
+			App.Answer(DialogResult.Yes, c => App.Answer(DialogResult.Yes, d => App.Answer(DialogResult.Yes, box => App.Answer(DialogResult.Cancel))));
+			App.Click(form, "menuItemFileQuit_Click");
+			Assert.False(form.IsDisposed);
+			Assert.Equal(3, App.Tabs(form).TabCount);
+			Assert.Equal("無題*", App.Tabs(form).SelectedTab.Text);
 			Assert.Equal("changed keep\n", File.ReadAllText(file));
 			Assert.Equal("more other\n", File.ReadAllText(other));
+
+			App.Answer(DialogResult.No);
+			App.Quit(form);
 		}
 
 		[Fact]
