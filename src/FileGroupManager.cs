@@ -43,9 +43,8 @@ namespace CyviRen.GalsaVia {
 		public static void Save(string filename, object[] files){
 			XmlTextWriter writer = null;
 			try {
-				// filename must include a directory part; an empty directory name makes
-				// CreateDirectory throw.
-				Directory.CreateDirectory(Path.GetDirectoryName(filename));
+				// A bare file name is saved in the current folder.
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
 				writer = new XmlTextWriter(filename, Encoding.UTF8);
 				writer.Formatting = Formatting.Indented;
 				writer.WriteStartDocument(true);

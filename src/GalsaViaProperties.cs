@@ -133,7 +133,7 @@ namespace CyviRen.GalsaVia
 			XmlTextWriter textWriter = null;
 			try
 			{
-				Directory.CreateDirectory(Path.GetDirectoryName(filename));
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
 				
 				textWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				textWriter.Formatting = Formatting.Indented;

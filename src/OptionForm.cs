@@ -71,14 +71,21 @@ namespace CyviRen.GalsaVia {
 		private System.ComponentModel.Container components = null;
 
 		/// <summary>
-		/// Copies the dialog state into the given properties object, one field at a time. A parse
-		/// failure part-way through leaves the earlier fields already overwritten.
+		/// The text as a whole number, or current when it is empty or not a number.
+		/// </summary>
+		static int ParseInt(string text, int current)
+		{
+			int value;
+			return int.TryParse(text, out value) ? value : current;
+		}
+
+		/// <summary>
+		/// Copies the dialog state into the given properties object, one field at a time. A number
+		/// field that does not parse keeps its previous value.
 		/// </summary>
 		public void GetProperties(GalsaViaProperties properties)
 		{
-			// int.Parse throws on empty or non-numeric text. Nothing here catches it, so the
-			// exception leaves GetProperties.
-			properties.TabIndent                = int.Parse(tabSizeTextBox.Text);
+			properties.TabIndent                = ParseInt(tabSizeTextBox.Text, properties.TabIndent);
 			properties.AllowCaretBeyondEOL      = caretBehindEOLCheckBox.Checked;
 			properties.ShowMatchingBracket      = showBracketHighlighterCheckBox.Checked;
 			properties.ShowLineNumbers          = showLineNumberCheckBox.Checked;
@@ -102,15 +109,15 @@ namespace CyviRen.GalsaVia {
 				properties.Encoding = System.Text.Encoding.GetEncoding(CharacterEncodings.GetCodePageByIndex(textEncodingComboBox.SelectedIndex));
 			} catch (Exception) {
 			}
-			properties.VerticalRulerRow         = int.Parse(vRulerRowTextBox.Text);
+			properties.VerticalRulerRow         = ParseInt(vRulerRowTextBox.Text, properties.VerticalRulerRow);
 			// Item 0 means None. Any other index, including -1 when nothing is selected, becomes
 			// FullRow.
 			properties.LineViewerStyle          = lineMarkerStyleComboBox.SelectedIndex == 0 ? LineViewerStyle.None : LineViewerStyle.FullRow;
-			// The size text must parse as a whole number, or int.Parse throws. For example, "10.5"
-			// from a fractional SizeInPoints fails here. A size of zero or below keeps the current
-			// font.
-			if (int.Parse(fontSizeComboBox.Text) > 0) {
-				properties.Font                     = new Font(fontListComboBox.Text, int.Parse(fontSizeComboBox.Text));
+			// The size may be fractional, such as "10.5" from SizeInPoints. A size that does not
+			// parse, or of zero or below, keeps the current font.
+			float fontSize;
+			if (float.TryParse(fontSizeComboBox.Text, out fontSize) && fontSize > 0) {
+				properties.Font                     = new Font(fontListComboBox.Text, fontSize);
 			}
 			// Index 0 maps to Before and anything else to After.
 			properties.BracketMatchingStyle     = bracketMatchingStyleComboBox.SelectedIndex == 0 ? BracketMatchingStyle.Before : BracketMatchingStyle.After;
@@ -120,8 +127,12 @@ namespace CyviRen.GalsaVia {
 			// The cast relies on the combo items being listed in NewLineType order: CRLF, LF, CR.
 			// Reordering the items changes the saved line ending.
 			properties.NewLineType              = (NewLineType)lineTerminatorStyleComboBox.SelectedIndex;
-			// The combo is editable, so typed values outside 1–20 are accepted if they parse.
-			properties.RecentFileCount          = int.Parse(recentFileCountComboBox.Text);
+			// The combo is editable, so typed values above 20 are accepted if they parse. A count
+			// below 1 keeps the previous one: a recent list needs room for at least one file.
+			int recentFileCount = ParseInt(recentFileCountComboBox.Text, properties.RecentFileCount);
+			if (recentFileCount > 0) {
+				properties.RecentFileCount      = recentFileCount;
+			}
 		}
 
 
@@ -153,7 +164,7 @@ namespace CyviRen.GalsaVia {
 			vRulerRowTextBox.Text               = properties.VerticalRulerRow.ToString();
 			lineMarkerStyleComboBox.SelectedIndex = properties.LineViewerStyle == LineViewerStyle.None ? 0 : 1;
 			fontListComboBox.Text               = properties.Font.Name;
-			// SizeInPoints can be fractional. GetProperties parses this text back as an int.
+			// SizeInPoints can be fractional. GetProperties parses this text back as a float.
 			fontSizeComboBox.Text               = properties.Font.SizeInPoints.ToString();
 			// The chosen index is (int)Before or (int)After. This only matches the items if those
 			// enum values are 0 and 1 in the combo's item order.
@@ -197,6 +208,7 @@ namespace CyviRen.GalsaVia {
 					fontListComboBox.Items.Add(ff.Name);
 				}
 			}
+			fc.Dispose();
 			fontListComboBox.EndUpdate();
 
 			recentFileCountComboBox.BeginUpdate();
@@ -854,12 +866,16 @@ namespace CyviRen.GalsaVia {
 			Graphics g = e.Graphics;
 			e.DrawBackground();
 			// The cast holds because only name strings are added to this combo. e.Index is -1 when
-			// there is no item to draw.
-			string fontname = (string)fontListComboBox.Items[e.Index];
-			// Each sample uses the dialog's own point size, so item height does not depend on the
-			// chosen font size.
-			g.DrawString(fontname, new Font(fontname, Font.SizeInPoints),
-			             new SolidBrush(e.ForeColor), e.Bounds);
+			// there is no item to draw, and then only the background is drawn.
+			if (e.Index >= 0) {
+				string fontname = (string)fontListComboBox.Items[e.Index];
+				// Each sample uses the dialog's own point size, so item height does not depend on the
+				// chosen font size.
+				using (Font font = new Font(fontname, Font.SizeInPoints))
+				using (SolidBrush brush = new SolidBrush(e.ForeColor)) {
+					g.DrawString(fontname, font, brush, e.Bounds);
+				}
+			}
 			e.DrawFocusRectangle();
 		}
 	}

@@ -51,7 +51,7 @@ namespace CyviRen.GalsaVia
 			try
 			{
 				// Creates the settings folder so the writer does not fail when it is missing.
-				Directory.CreateDirectory(Path.GetDirectoryName(filename));
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
 				
 				xmlWriter = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				xmlWriter.Formatting = Formatting.Indented;
@@ -151,7 +151,7 @@ namespace CyviRen.GalsaVia
 		{
 			// An existing entry is moved rather than duplicated. Its removal comes before the cap
 			// check, so re-adding it never evicts another entry. The index then refers to the
-			// shortened list.
+			// shortened list, and an index past its end appends.
 			int removeIndex = files.IndexOf(value);
 		
 			if (removeIndex > -1)
@@ -163,7 +163,7 @@ namespace CyviRen.GalsaVia
 			{
 				files.RemoveAt(0);
 			}
-			files.Insert(index, value);
+			files.Insert(Math.Min(index, files.Count), value);
 		}
 
 		public void Remove(object value)

@@ -39,15 +39,17 @@ namespace GalsaVia.Tests {
 			Assert.Equal(new object[] { "c", "b", "d" }, App.ToArray(manager));
 			manager.Max = 2;
 			Assert.Equal(new object[] { "b", "d" }, App.ToArray(manager));
+			manager.Insert(2, "e");
+			Assert.Equal(new object[] { "d", "e" }, App.ToArray(manager));
 
 			string file = Path.Combine(App.TempDir(), "sub" + Path.DirectorySeparatorChar + "recent.xml");
 			manager.Save(file);
 			RecentFileManager loaded = new RecentFileManager(1);
 			loaded.Add("kept only without a file");
 			loaded.Load(file);
-			Assert.Equal(new object[] { "d" }, App.ToArray(loaded));
+			Assert.Equal(new object[] { "e" }, App.ToArray(loaded));
 			loaded.Load(file + ".missing");
-			Assert.Equal(new object[] { "d" }, App.ToArray(loaded));
+			Assert.Equal(new object[] { "e" }, App.ToArray(loaded));
 		}
 
 		[Fact]

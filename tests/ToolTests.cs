@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -181,6 +182,25 @@ namespace GalsaVia.Tests {
 			App.Click(form, "menuItemToolOption_Click");
 			Assert.Empty(App.Field<RecentFileManager>(form, "recentFileManager"));
 			Assert.False(File.Exists(App.ConfigDir + "recentfile.xml"));
+
+			// Fields that don't parse, or a recent count below 1, keep their values; a fractional size is kept.
+			App.Answer(DialogResult.OK, dialog => {
+				App.Field<TextBox>(dialog, "tabSizeTextBox").Text = "";
+				App.Field<ComboBox>(dialog, "fontSizeComboBox").Text = (10.5).ToString();
+				App.Field<ComboBox>(dialog, "recentFileCountComboBox").Text = "0";
+				ComboBox fonts = App.Field<ComboBox>(dialog, "fontListComboBox");
+				using (Graphics graphics = fonts.CreateGraphics()) {
+					App.Call(dialog, "fontListComboBox_DrawItem", fonts, new DrawItemEventArgs(graphics, fonts.Font, fonts.ClientRectangle, -1, DrawItemState.None));
+				}
+			});
+			App.Click(form, "menuItemToolOption_Click");
+			saved.Load(App.ConfigDir + "option.xml");
+			Assert.Equal(8, saved.TabIndent);
+			Assert.Equal(10.5f, saved.Font.SizeInPoints);
+			Assert.Equal(2, saved.RecentFileCount);
+			App.Answer(DialogResult.OK);
+			App.Click(form, "menuItemToolOption_Click");
+			Assert.Equal(10.5f, App.Field<GalsaViaProperties>(form, "properties").Font.SizeInPoints);
 			App.Quit(form);
 
 			File.WriteAllText(App.ConfigDir + "option.xml", "<GalsaViaOption><TabIndent type=\"int\">broken</TabIndent></GalsaViaOption>");
