@@ -558,6 +558,9 @@ namespace CyviRen.GalsaVia {
 			catch(IOException) {
 				// ファイルを読み込めない場合は例外するので.はじく
 			}
+			catch(UnauthorizedAccessException) {
+				// 読み込む権限のないファイルもはじく
+			}
 		}
 
 		/// <summary>
@@ -576,22 +579,27 @@ namespace CyviRen.GalsaVia {
 			if (abortFlag)
 				return;
 
-			// ファイル
-			string[] files = Directory.GetFiles(directoryName, fileMask);
-			foreach(string filename in files) {
-				if (abortFlag)
-					break;
-				SearchFile(filename, regex, encoding, enableFirstMatchOnly);
-			}
-			
-			// サブディレクトリ
-			if (includeSubdirectories && !abortFlag) {
-				string[] directories = Directory.GetDirectories(directoryName);
-				foreach(string dirname in directories) {
+			try {
+				// ファイル
+				string[] files = Directory.GetFiles(directoryName, fileMask);
+				foreach(string filename in files) {
 					if (abortFlag)
 						break;
-					SearchDirectories(dirname, fileMask, regex, includeSubdirectories, encoding, enableFirstMatchOnly);
+					SearchFile(filename, regex, encoding, enableFirstMatchOnly);
 				}
+				
+				// サブディレクトリ
+				if (includeSubdirectories && !abortFlag) {
+					string[] directories = Directory.GetDirectories(directoryName);
+					foreach(string dirname in directories) {
+						if (abortFlag)
+							break;
+						SearchDirectories(dirname, fileMask, regex, includeSubdirectories, encoding, enableFirstMatchOnly);
+					}
+				}
+			}
+			catch(UnauthorizedAccessException) {
+				// 読み込む権限のないディレクトリは飛ばす
 			}
 		}
 

@@ -20,12 +20,18 @@ namespace CyviRen.GalsaVia
 		}
 
 		/// <summary>
-		/// IgnoreCase is applied only when ignoreCase is false, so true means a case-sensitive
-		/// search.
+		/// matchCase true is a case-sensitive search, as the dialogs' 大文字と小文字を区別する box
+		/// asks; false applies IgnoreCase.
 		/// </summary>
-		public static Regex Create(string pattern, ConditionType conditionType, bool ignoreCase, bool wholeWordOnly, bool singleLine)
+		public static Regex Create(string pattern, ConditionType conditionType, bool matchCase, bool wholeWordOnly, bool singleLine)
 		{
 			pattern = NormalizeSearchPattern(pattern, conditionType);
+
+			// A whole word has no word character just before or after it.
+			if (wholeWordOnly)
+			{
+				pattern = @"(?<!\w)(?:" + pattern + @")(?!\w)";
+			}
 
 			RegexOptions options = (RegexOptions)0;
 
@@ -39,7 +45,7 @@ namespace CyviRen.GalsaVia
 				options |= RegexOptions.Multiline;
 			}
 
-			if (!ignoreCase)
+			if (!matchCase)
 			{
 				options |= RegexOptions.IgnoreCase;
 			}

@@ -25,6 +25,10 @@ namespace GalsaVia.Tests {
 			Assert.DoesNotMatch(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, true, false, false), "abc");
 			Assert.Matches(RegexGenerator.Create("ABC", RegexGenerator.ConditionType.None, false, false, false), "abc");
 			Assert.Throws<ArgumentException>(() => RegexGenerator.Create("(", RegexGenerator.ConditionType.RegularExpression, true, false, false));
+			// Whole words only: no word character just before or after.
+			Regex word = RegexGenerator.Create("cat", RegexGenerator.ConditionType.None, true, true, false);
+			Assert.Matches(word, "a cat.");
+			Assert.DoesNotMatch(word, "concatenate");
 		}
 
 		[Fact]
