@@ -11,10 +11,10 @@ namespace CyviRen.GalsaVia {
 		}
 		/// <summary>
 		/// csc prints three lines before any errors. Fewer means failure, exactly three means
-		/// success, and each further line becomes one error.
+		/// success, and each further line becomes one error. /utf8output makes the output UTF-8.
 		/// </summary>
 		private bool ParseOutput(string filename) {
-			using (StreamReader stream = new StreamReader(filename, Encoding.Default)) {
+			using (StreamReader stream = new StreamReader(filename, Encoding.UTF8)) {
 				int i = 0;
 				for (i = 0; i < 3; i++) {
 					if (stream.ReadLine() == null) {

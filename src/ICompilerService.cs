@@ -47,20 +47,21 @@ namespace CyviRen.GalsaVia {
 				return false;
 			}
 			try {
-				System.Diagnostics.Process p = new System.Diagnostics.Process();
-				p.StartInfo.FileName = TargetFileName;
-				p.StartInfo.UseShellExecute = false;
-				p.StartInfo.RedirectStandardOutput = true;
-				p.StartInfo.CreateNoWindow = true;
-				p.Start();
+				using (System.Diagnostics.Process p = new System.Diagnostics.Process()) {
+					p.StartInfo.FileName = TargetFileName;
+					p.StartInfo.UseShellExecute = false;
+					p.StartInfo.RedirectStandardOutput = true;
+					p.StartInfo.CreateNoWindow = true;
+					p.Start();
 
-				// Read all output before WaitForExit. A child that fills the pipe buffer would
-				// otherwise block while the parent waits.
-				stdoutput = p.StandardOutput.ReadToEnd();
+					// Read all output before WaitForExit. A child that fills the pipe buffer would
+					// otherwise block while the parent waits.
+					stdoutput = p.StandardOutput.ReadToEnd();
 
-				p.WaitForExit();
+					p.WaitForExit();
 
-				return true;
+					return true;
+				}
 			} catch (Exception e) {
 				stdoutput = e.ToString();
 				return false;
