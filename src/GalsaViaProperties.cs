@@ -144,13 +144,13 @@ namespace CyviRen.GalsaVia
 				textWriter.WriteString(AssemblyUtility.Version);
 				textWriter.WriteEndAttribute();
 
-				Type rType2Type = typeof(GalsaViaProperties);
-				foreach (MemberInfo member in rType2Type.GetMembers())
+				Type type = typeof(GalsaViaProperties);
+				foreach (MemberInfo member in type.GetMembers())
 				{
 					switch (member.MemberType)
 					{
 						case MemberTypes.Property:
-							object val = rType2Type.InvokeMember(member.Name, BindingFlags.GetProperty, null, this, null);
+							object val = type.InvokeMember(member.Name, BindingFlags.GetProperty, null, this, null);
 
 							textWriter.WriteStartElement(member.Name);
 							textWriter.WriteStartAttribute("type", "");
@@ -231,7 +231,7 @@ namespace CyviRen.GalsaVia
 				reader = new XmlTextReader(filename);
 				// Stops the reader from resolving external entities or DTDs.
 				reader.XmlResolver = null;
-				Type rType2Type = typeof(GalsaViaProperties);
+				Type type = typeof(GalsaViaProperties);
 
 				object[] param = new object[1];
 				string fontName = null;
@@ -329,7 +329,7 @@ namespace CyviRen.GalsaVia
 									// ones, are ignored.
 									try
 									{
-										rType2Type.InvokeMember(localName, BindingFlags.SetProperty, null, this, param);
+										type.InvokeMember(localName, BindingFlags.SetProperty, null, this, param);
 									}
 									catch (MissingMethodException)
 									{
