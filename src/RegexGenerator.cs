@@ -33,7 +33,7 @@ namespace CyviRen.GalsaVia
 				pattern = @"(?<!\w)(?:" + pattern + @")(?!\w)";
 			}
 
-			RegexOptions options = (RegexOptions)0;
+			RegexOptions options = RegexOptions.None;
 
 			// Singleline lets '.' match newlines. Multiline makes ^ and $ match at each line.
 			if (singleLine)
@@ -60,7 +60,7 @@ namespace CyviRen.GalsaVia
 		static string EscapeMetaCharactor(string pattern, bool useWildcard)
 		{
 			// No character grows to more than two, so this capacity is never exceeded.
-			StringBuilder studyForms = new StringBuilder(pattern.Length * 2);
+			StringBuilder builder = new StringBuilder(pattern.Length * 2);
 
 			for (int i = 0; i < pattern.Length; ++i)
 			{
@@ -69,7 +69,7 @@ namespace CyviRen.GalsaVia
 					case '*':
 						if (useWildcard)
 						{
-							studyForms.Append(".*");
+							builder.Append(".*");
 							continue;
 						}
 						// Without wildcards a star is escaped like any other metacharacter.
@@ -77,7 +77,7 @@ namespace CyviRen.GalsaVia
 					case '?':
 						if (useWildcard)
 						{
-							studyForms.Append(".");
+							builder.Append(".");
 							continue;
 						}
 						goto case '.';
@@ -94,14 +94,14 @@ namespace CyviRen.GalsaVia
 					case '$':
 					case '&':
 					case '\\':
-						studyForms.Append(@"\");
+						builder.Append(@"\");
 						break;
 				}
 
-				studyForms.Append(pattern[i]);
+				builder.Append(pattern[i]);
 			}
 
-			return studyForms.ToString();
+			return builder.ToString();
 		}
 
 		static string NormalizeSearchPattern(string pattern, ConditionType conditionType)
