@@ -16,7 +16,7 @@ namespace CyviRen.GalsaVia
 		private System.Windows.Forms.Button nextFindButton;
 		private System.Windows.Forms.Button cancelButton;
 		public System.Windows.Forms.TextBox findStringTextBox;
-		public System.Windows.Forms.CheckBox ignoreCaseCheckBox;
+		public System.Windows.Forms.CheckBox matchCaseCheckBox;
 		public System.Windows.Forms.RadioButton uppperRadioButton;
 		public System.Windows.Forms.RadioButton lowerRadioButton;
 		private System.Windows.Forms.ComboBox specialSearchStrategyComboBox;
@@ -63,7 +63,7 @@ namespace CyviRen.GalsaVia
 		{
 			this.label1 = new System.Windows.Forms.Label();
 			this.findStringTextBox = new System.Windows.Forms.TextBox();
-			this.ignoreCaseCheckBox = new System.Windows.Forms.CheckBox();
+			this.matchCaseCheckBox = new System.Windows.Forms.CheckBox();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.lowerRadioButton = new System.Windows.Forms.RadioButton();
 			this.uppperRadioButton = new System.Windows.Forms.RadioButton();
@@ -91,14 +91,14 @@ namespace CyviRen.GalsaVia
 			this.findStringTextBox.TabIndex = 1;
 			this.findStringTextBox.Text = "";
 			// 
-			// ignoreCaseCheckBox
+			// matchCaseCheckBox
 			// 
-			this.ignoreCaseCheckBox.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.ignoreCaseCheckBox.Location = new System.Drawing.Point(16, 56);
-			this.ignoreCaseCheckBox.Name = "ignoreCaseCheckBox";
-			this.ignoreCaseCheckBox.Size = new System.Drawing.Size(184, 16);
-			this.ignoreCaseCheckBox.TabIndex = 2;
-			this.ignoreCaseCheckBox.Text = "大文字と小文字を区別する(&C)";
+			this.matchCaseCheckBox.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+			this.matchCaseCheckBox.Location = new System.Drawing.Point(16, 56);
+			this.matchCaseCheckBox.Name = "matchCaseCheckBox";
+			this.matchCaseCheckBox.Size = new System.Drawing.Size(184, 16);
+			this.matchCaseCheckBox.TabIndex = 2;
+			this.matchCaseCheckBox.Text = "大文字と小文字を区別する(&C)";
 			// 
 			// groupBox1
 			// 
@@ -188,7 +188,7 @@ namespace CyviRen.GalsaVia
 			this.Controls.Add(this.cancelButton);
 			this.Controls.Add(this.nextFindButton);
 			this.Controls.Add(this.groupBox1);
-			this.Controls.Add(this.ignoreCaseCheckBox);
+			this.Controls.Add(this.matchCaseCheckBox);
 			this.Controls.Add(this.label1);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.KeyPreview = true;
@@ -284,7 +284,7 @@ namespace CyviRen.GalsaVia
 				}
 
 				// Built afresh on every read in multiline mode. An invalid expression throws here.
-				return RegexGenerator.Create(findStringTextBox.Text, conditionType, ignoreCaseCheckBox.Checked, false, false);
+				return RegexGenerator.Create(findStringTextBox.Text, conditionType, matchCaseCheckBox.Checked, false, false);
 			}
 		}
 	}

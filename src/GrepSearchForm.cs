@@ -114,7 +114,7 @@ namespace CyviRen.GalsaVia {
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.CheckBox includeSubdirectoriesCheckBox;
-		private System.Windows.Forms.CheckBox ignoreCaseCheckBox;
+		private System.Windows.Forms.CheckBox matchCaseCheckBox;
 		private System.Windows.Forms.Button browseButton;
 		private System.Windows.Forms.Button startButton;
 		private System.Windows.Forms.Button cancelButton;
@@ -212,7 +212,7 @@ namespace CyviRen.GalsaVia {
 			this.label2 = new System.Windows.Forms.Label();
 			this.label3 = new System.Windows.Forms.Label();
 			this.includeSubdirectoriesCheckBox = new System.Windows.Forms.CheckBox();
-			this.ignoreCaseCheckBox = new System.Windows.Forms.CheckBox();
+			this.matchCaseCheckBox = new System.Windows.Forms.CheckBox();
 			this.useSpecialSearchStrategyCheckBox = new System.Windows.Forms.CheckBox();
 			this.browseButton = new System.Windows.Forms.Button();
 			this.startButton = new System.Windows.Forms.Button();
@@ -278,14 +278,14 @@ namespace CyviRen.GalsaVia {
 			this.includeSubdirectoriesCheckBox.TabIndex = 0;
 			this.includeSubdirectoriesCheckBox.Text = "サブディレクトリを含む";
 			// 
-			// ignoreCaseCheckBox
+			// matchCaseCheckBox
 			// 
-			this.ignoreCaseCheckBox.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.ignoreCaseCheckBox.Location = new System.Drawing.Point(16, 48);
-			this.ignoreCaseCheckBox.Name = "ignoreCaseCheckBox";
-			this.ignoreCaseCheckBox.Size = new System.Drawing.Size(184, 24);
-			this.ignoreCaseCheckBox.TabIndex = 1;
-			this.ignoreCaseCheckBox.Text = "大文字と小文字を区別する";
+			this.matchCaseCheckBox.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.matchCaseCheckBox.Location = new System.Drawing.Point(16, 48);
+			this.matchCaseCheckBox.Name = "matchCaseCheckBox";
+			this.matchCaseCheckBox.Size = new System.Drawing.Size(184, 24);
+			this.matchCaseCheckBox.TabIndex = 1;
+			this.matchCaseCheckBox.Text = "大文字と小文字を区別する";
 			// 
 			// useSpecialSearchStrategyCheckBox
 			// 
@@ -333,7 +333,7 @@ namespace CyviRen.GalsaVia {
 																					this.enableFirstMatchOnlyCheckBox,
 																					this.specialSearchStrategyComboBox,
 																					this.includeSubdirectoriesCheckBox,
-																					this.ignoreCaseCheckBox,
+																					this.matchCaseCheckBox,
 																					this.useSpecialSearchStrategyCheckBox,
 																					this.label4,
 																					this.textEncodingComboBox});
@@ -658,7 +658,7 @@ namespace CyviRen.GalsaVia {
 					RegexGenerator.ConditionType.RegularExpression;
 
 			// 検索文字列を正規表現に ( DOT_MATCH_ALL = falseで指定 )
-			Regex regex = RegexGenerator.Create(keyword, ct, ignoreCaseCheckBox.Checked, false, true);
+			Regex regex = RegexGenerator.Create(keyword, ct, matchCaseCheckBox.Checked, false, true);
 
 			// 検索結果の表示をクリア
 			resultListView.Items.Clear();

@@ -8,7 +8,7 @@ using CyviRen.GalsaVia;
 using Xunit;
 
 namespace GalsaVia.Tests {
-	/// <summary>Jobs 10-16: the Edit menu.</summary>
+	/// <summary>The Edit menu.</summary>
 	public class EditTests : AppTest {
 		static MainForm StartWith(string name, string text) {
 			return App.Start(App.WriteFile(App.TempDir(), name, text));
@@ -25,7 +25,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job10_Edit_UndoRedoCutCopyPasteDeleteSelectAll_AndTheMenuEnabling() {
+		public void Edit_UndoRedoCutCopyPasteDeleteSelectAll_AndTheMenuEnabling() {
 			MainForm form = StartWith("e.txt", "alpha beta\ngamma\n");
 			TextEditorControl editor = App.Editor(form);
 			App.Click(form, "menuItemEdit_Popup");
@@ -68,7 +68,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job11_Mode_SetsTheHighlightingAndTheFormatting_AndChecksTheCurrentOne() {
+		public void Mode_SetsTheHighlightingAndTheFormatting_AndChecksTheCurrentOne() {
 			MainForm form = StartWith("m.txt", "x\n");
 			MenuItem mode = App.Field<MenuItem>(form, "menuItemEditMode");
 			MenuItem java = App.FindItem(mode, "Java");
@@ -83,7 +83,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job12_Format_IndentCommentWhitespaceCaseAndTabs() {
+		public void Format_IndentCommentWhitespaceCaseAndTabs() {
 			MainForm form = StartWith("f.cs", "class A {\nvoid M() {\n  int x; // }\n}\n}\n");
 			TextEditorControl editor = App.Editor(form);
 			App.Click(form, "menuItemEditFormatIndent_Click");
@@ -123,7 +123,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job13_Bookmarks_ToggleMoveBothWaysWithWrapping_AndClear() {
+		public void Bookmarks_ToggleMoveBothWaysWithWrapping_AndClear() {
 			MainForm form = StartWith("b.txt", "0\n1\n2\n3\n4\n");
 			Caret caret = App.Editor(form).ActiveTextAreaControl.Caret;
 			caret.Line = 1;
@@ -154,7 +154,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job14_Find_PlainWildcardAndRegex_UpAndDownWithWrapping_AndF3() {
+		public void Find_PlainWildcardAndRegex_UpAndDownWithWrapping_AndF3() {
 			MainForm form = StartWith("s.txt", "Foo bar\nfoo baz\nfxo\n");
 			TextEditorControl editor = App.Editor(form);
 			App.Click(form, "menuItemEditFind_Click");
@@ -167,13 +167,13 @@ namespace GalsaVia.Tests {
 			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
 			Assert.Equal(new Point(0, 0), Selection(editor).StartPosition);
 
-			find.ignoreCaseCheckBox.Checked = true;
+			find.matchCaseCheckBox.Checked = true;
 			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
 			Assert.Equal(new Point(0, 1), Selection(editor).StartPosition);
 			find.uppperRadioButton.Checked = true;
 			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
 			Assert.Equal(new Point(0, 1), Selection(editor).StartPosition);
-			find.ignoreCaseCheckBox.Checked = false;
+			find.matchCaseCheckBox.Checked = false;
 			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
 			Assert.Equal(new Point(0, 0), Selection(editor).StartPosition);
 			App.Call(find, "nextFindButton_Click", null, EventArgs.Empty);
@@ -202,7 +202,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job15_Replace_ReplacesTheFoundMatchAndFindsTheNext_AndReplacesAll() {
+		public void Replace_ReplacesTheFoundMatchAndFindsTheNext_AndReplacesAll() {
 			MainForm form = StartWith("r.txt", "cat dog cat\ncat\n");
 			TextEditorControl editor = App.Editor(form);
 			App.Click(form, "menuItemEditReplace_Click");
@@ -234,7 +234,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job16_GotoLine_SelectsTheLine_AndClampsToTheLast() {
+		public void GotoLine_SelectsTheLine_AndClampsToTheLast() {
 			MainForm form = StartWith("g.txt", "one\ntwo\nthree\nfour");
 			TextEditorControl editor = App.Editor(form);
 			App.Answer(DialogResult.OK, dialog => App.Field<TextBox>(dialog, "lineNumberTextBox").Text = "3");

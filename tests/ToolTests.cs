@@ -11,10 +11,10 @@ using CyviRen.GalsaVia;
 using Xunit;
 
 namespace GalsaVia.Tests {
-	/// <summary>Jobs 20-23: the Tools menu.</summary>
+	/// <summary>The Tools menu.</summary>
 	public class ToolTests : AppTest {
 		[Fact]
-		public void Job20_Grep_SearchesTheFolder_KeepsHistory_AndOpensAResultAtItsLine() {
+		public void Grep_SearchesTheFolder_KeepsHistory_AndOpensAResultAtItsLine() {
 			string dir = App.TempDir();
 			string a = App.WriteFile(dir, "a.txt", "Hello\nworld\nhello again\n");
 			Directory.CreateDirectory(Path.Combine(dir, "sub"));
@@ -40,14 +40,14 @@ namespace GalsaVia.Tests {
 			Assert.Equal(2, results.Items.Count);
 
 			App.Field<CheckBox>(grep, "includeSubdirectoriesCheckBox").Checked = true;
-			App.Field<CheckBox>(grep, "ignoreCaseCheckBox").Checked = true;
+			App.Field<CheckBox>(grep, "matchCaseCheckBox").Checked = true;
 			search();
 			Assert.Equal(3, results.Items.Count);
 			App.Field<CheckBox>(grep, "enableFirstMatchOnlyCheckBox").Checked = true;
 			search();
 			Assert.Equal(2, results.Items.Count);
 			App.Field<CheckBox>(grep, "enableFirstMatchOnlyCheckBox").Checked = false;
-			App.Field<CheckBox>(grep, "ignoreCaseCheckBox").Checked = false;
+			App.Field<CheckBox>(grep, "matchCaseCheckBox").Checked = false;
 			App.Field<CheckBox>(grep, "useSpecialSearchStrategyCheckBox").Checked = true;
 			App.Field<ComboBox>(grep, "specialSearchStrategyComboBox").SelectedIndex = 1;
 			App.Field<ComboBox>(grep, "searchPatternComboBox").Text = "^hel+o";
@@ -76,7 +76,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job21_Url_ReadsTheResponseIntoANewTab_AndShowsAFailure() {
+		public void Url_ReadsTheResponseIntoANewTab_AndShowsAFailure() {
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -114,7 +114,7 @@ namespace GalsaVia.Tests {
 			"class P {\n\tstatic void Main() {\n\t\tint x = \"s\";\n\t\t  y = 1;\n\t}\n}\n", 3, 11, 4, 5)]
 		[InlineData("p.cpp", "#include <cstdio>\nint main() {\n\tputs(\"one\");\n\tputs(\"two\");\n}\n",
 			"int main() {\n\tint x = ;\n\ty = 1;\n}\n", 2, 1, 3, 1)]
-		public void Job22_CompileAndRun_ShowsTheOutput_OrListsTheErrorsAndJumpsToOne(string name, string good, string bad, int line1, int column1, int line2, int column2) {
+		public void CompileAndRun_ShowsTheOutput_OrListsTheErrorsAndJumpsToOne(string name, string good, string bad, int line1, int column1, int line2, int column2) {
 			string file = App.WriteFile(App.TempDir(), name, bad);
 			MainForm form = App.Start(file);
 			App.Click(form, "menuItemTool_Popup");
@@ -153,7 +153,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job23_Options_AreSavedAndApplied_ClearTheRecentLists_AndABrokenFileReopensTheDialog() {
+		public void Options_AreSavedAndApplied_ClearTheRecentLists_AndABrokenFileReopensTheDialog() {
 			string file = App.WriteFile(App.TempDir(), "o.txt", "x\n");
 			MainForm form = App.Start(file);
 			int shownEncoding = -2;
