@@ -472,8 +472,8 @@ namespace CyviRen.GalsaVia
 
 		/// <summary>
 		/// Only elements with known names are applied; missing ones keep the designer's position
-		/// and size. Bad numbers or booleans throw FormatException, which RestoreWindowBounds does
-		/// not catch.
+		/// and size. Bad numbers or booleans throw FormatException, which RestoreWindowBounds
+		/// catches; the bounds read so far are then not applied.
 		/// </summary>
 		private void LoadWindowState() {
 			if (!File.Exists(WindowStateFilename)) {
