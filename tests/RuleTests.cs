@@ -6,7 +6,7 @@ using CyviRen.GalsaVia;
 using Xunit;
 
 namespace GalsaVia.Tests {
-	/// <summary>The rules the jobs rest on, tested where they live.</summary>
+	/// <summary>The rules the menus rest on, tested where they live.</summary>
 	public class RuleTests : AppTest {
 		[Fact]
 		public void RegexGenerator_PlainWildcardAndRegexModes_AndTheCaseFlag() {

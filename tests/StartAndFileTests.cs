@@ -9,10 +9,10 @@ using CyviRen.GalsaVia;
 using Xunit;
 
 namespace GalsaVia.Tests {
-	/// <summary>Jobs 1-8: the start and the File menu.</summary>
+	/// <summary>The start and the File menu.</summary>
 	public class StartAndFileTests : AppTest {
 		[Fact]
-		public void Job01_Start_OpensTheFileMovesTheCaretShowsATip_AndRestoresTheWindow() {
+		public void Start_OpensTheFileMovesTheCaretShowsATip_AndRestoresTheWindow() {
 			string file = App.WriteFile(App.TempDir(), "some.cs", "first\nsecond\nthird\n");
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(file));
 			MainForm form = App.Start("some.cs", "-l", "3", "-c", "2");
@@ -60,7 +60,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job02_New_AddsAnUntitledTab() {
+		public void New_AddsAnUntitledTab() {
 			MainForm form = App.Start();
 			App.Click(form, "menuItemFileNew_Click");
 			Assert.Equal(2, App.Tabs(form).TabCount);
@@ -71,7 +71,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job03_Open_DroppedFilesReuseTheUntitledTab_ReadGzip_AndFollowTheExtension() {
+		public void Open_DroppedFilesReuseTheUntitledTab_ReadGzip_AndFollowTheExtension() {
 			string dir = App.TempDir();
 			string cs = App.WriteFile(dir, "a.cs", "class A {}\n");
 			string gz = Path.Combine(dir, "b.vb.gz");
@@ -105,7 +105,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job04_Save_WritesInTheEncoding_KeepsABackup_GzipsAndClearsTheStar() {
+		public void Save_WritesInTheEncoding_KeepsABackup_GzipsAndClearsTheStar() {
 			string dir = App.TempDir();
 			string file = App.WriteFile(dir, "s.txt", "old\n");
 			string other = App.WriteFile(dir, "t.txt", "other\n");
@@ -149,7 +149,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job05_Close_AsksToSaveAModifiedTab_AndCancelOnQuitKeepsEveryTab() {
+		public void Close_AsksToSaveAModifiedTab_AndCancelOnQuitKeepsEveryTab() {
 			string dir = App.TempDir();
 			string file = App.WriteFile(dir, "c.txt", "keep\n");
 			string other = App.WriteFile(dir, "d.txt", "other\n");
@@ -194,7 +194,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job06_Reload_ReadsTheFileAgainAfterThePrompt() {
+		public void Reload_ReadsTheFileAgainAfterThePrompt() {
 			string file = App.WriteFile(App.TempDir(), "r.txt", "one\n");
 			MainForm form = App.Start(file);
 			App.Editor(form).Document.Insert(0, "edit ");
@@ -207,7 +207,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job07_RecentFiles_AreKeptInRecentfileXml_AndAMissingOneIsDropped() {
+		public void RecentFiles_AreKeptInRecentfileXml_AndAMissingOneIsDropped() {
 			string dir = App.TempDir();
 			string a = App.WriteFile(dir, "a.txt", "a");
 			string b = App.WriteFile(dir, "b.txt", "b");
@@ -236,7 +236,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job08_FileGroup_OpensItsFilesTogether_AndIsRememberedInRecentfilegroupXml() {
+		public void FileGroup_OpensItsFilesTogether_AndIsRememberedInRecentfilegroupXml() {
 			string dir = App.TempDir();
 			string a = App.WriteFile(dir, "a.txt", "a");
 			string b = App.WriteFile(dir, "b.txt", "b");

@@ -6,10 +6,10 @@ using CyviRen.GalsaVia;
 using Xunit;
 
 namespace GalsaVia.Tests {
-	/// <summary>Jobs 17-19, 24, 26 and 27: View, Window and Help.</summary>
+	/// <summary>The View, Window and Help menus.</summary>
 	public class ViewAndWindowTests : AppTest {
 		[Fact]
-		public void Job17_Zoom_InOutAndBackToTheSavedFont() {
+		public void Zoom_InOutAndBackToTheSavedFont() {
 			MainForm form = App.Start();
 			TextEditorControl editor = App.Editor(form);
 			float size = editor.Font.SizeInPoints;
@@ -25,7 +25,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job18_ToolBarStatusBarSpacesAndTabs_Toggle_AndSpacesAndTabsAreSaved() {
+		public void ToolBarStatusBarSpacesAndTabs_Toggle_AndSpacesAndTabsAreSaved() {
 			MainForm form = App.Start();
 			ToolBar toolBar = App.Field<ToolBar>(form, "toolBar");
 			App.Click(form, "menuItemViewToolBar_Click");
@@ -53,7 +53,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job19_StatusBar_FollowsTheCaret_TheInsertKey_AndReturnsToReady() {
+		public void StatusBar_FollowsTheCaret_TheInsertKey_AndReturnsToReady() {
 			MainForm form = App.Start(App.WriteFile(App.TempDir(), "p.txt", "ab\tc\nx\n"));
 			TextArea textArea = App.Editor(form).ActiveTextAreaControl.TextArea;
 			textArea.Caret.Column = 3;
@@ -81,7 +81,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job24_Window_SplitTabKeysAndFileNameCopy_AndCloseAll() {
+		public void Window_SplitTabKeysAndFileNameCopy_AndCloseAll() {
 			string dir = App.TempDir();
 			string a = App.WriteFile(dir, "a.txt", "a");
 			MainForm form = App.Start(a, App.WriteFile(dir, "b.txt", "b"), App.WriteFile(dir, "c.txt", "c"));
@@ -121,7 +121,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job26_TipsAndAbout_ShowTheNameVersionAndCopyright() {
+		public void TipsAndAbout_ShowTheNameVersionAndCopyright() {
 			MainForm form = App.Start();
 			Assert.Equal("無題 - GalsaVia", form.Text);
 			Assert.Equal("GalsaViaの終了(&Q)", App.Field<MenuItem>(form, "menuItemFileQuit").Text);
@@ -139,7 +139,7 @@ namespace GalsaVia.Tests {
 		}
 
 		[Fact]
-		public void Job27_SettingsFiles_AreListedAndOneOpens() {
+		public void SettingsFiles_AreListedAndOneOpens() {
 			MainForm form = App.Start();
 			App.Quit(form);
 			form = App.Start();
